@@ -1,3 +1,5 @@
+global using NotifyChangeStatus = ALMEVIO.Basis.NotifyStatus;
+global using ChangeStatus = ALMEVIO.Basis.NotifyStatus;
 using Foundation.Logger;
 
 namespace ALMEVIO.Basis
@@ -21,5 +23,46 @@ namespace ALMEVIO.Basis
         Study,
         Series,
         Image,
+    }
+
+    /// <summary>
+    /// 通知中 AffectedStructList 的条目的变化：1 添加，2 修改，3 删除
+    /// （NotifyChangeStatus、ChangeStatus 为其别名）
+    /// </summary>
+    public enum NotifyStatus
+    {
+        Insert = 1,
+        InsertItem = Insert,
+        IsInserted = Insert,
+        Add = Insert,
+        eAdd = Insert,
+        Load = Insert,
+        Update = 2,
+        ChangeItem = Update,
+        IsModified = Update,
+        eModify = Update,
+        Delete = 3,
+        DeleteItem = Delete,
+        IsDeleted = Delete,
+        eDelete = Delete,
+        DeleteImage = Delete,
+    }
+
+    /// <summary>
+    /// 数据库操作的返回值
+    /// </summary>
+    public enum SqlReturnStatus
+    {
+        Failed = 0,
+        Success = 1,
+    }
+
+    /// <summary>
+    /// 检查在内存中的位置（-1 为未设置）
+    /// </summary>
+    public static class StudyStructMemoryType
+    {
+        public const int eInNone = 0;
+        public const int eInExaminedMemory = 1;
     }
 }

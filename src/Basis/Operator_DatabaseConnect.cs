@@ -102,6 +102,8 @@ namespace ALMEVIO.Basis
             try
             {                
                 m_dbAccess.Connect();
+                // 查询前调用 ResultDataTable.Reset() 的代码需要一个表
+                m_dataTable = m_dbAccess.ResultDataTable;
             }
             catch (Exception errInfo)
             {
@@ -620,16 +622,20 @@ namespace ALMEVIO.Basis
     /// </summary>
     public class NotifyInfo
     {
+        public const int ADD = (int)NotifyStatus.Insert;
+        public const int MODIFY = (int)NotifyStatus.Update;
+        public const int DELETE = (int)NotifyStatus.Delete;
+
         /// <summary>
         /// ChangeStatus values follow the list in the property comment, and this class does not
         /// check any other value.
         /// </summary>
         private int m_changeStatus;
         /// <summary>
-        /// 改变的状态
-        /// 1:更改
-        /// 2:上传
-        /// 3:下载
+        /// 改变的状态（NotifyStatus）
+        /// 1:添加
+        /// 2:修改
+        /// 3:删除
         /// </summary>
         public int ChangeStatus
         {

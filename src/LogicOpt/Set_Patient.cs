@@ -95,7 +95,7 @@ namespace ALMEVIO.LogicOpt
                 notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eAdd;
                 notifyInfo.AffectedStructList = studyStructList;
                 listNotifyInfo.Add(notifyInfo);
-                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, listNotifyInfo);
+                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, listNotifyInfo, -1);
             }
 
             for(int i = 0; i < studySetList.Count; i++)
@@ -275,14 +275,14 @@ namespace ALMEVIO.LogicOpt
                 notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eAdd;
                 notifyInfo.AffectedStructList = studyStructList;
                 affectedStudyStructList.Add(notifyInfo);
-                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, affectedStudyStructList);
+                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, affectedStudyStructList, -1);
 
                 notifyInfo.AffectedStructList.Clear();
                 affectedStudyStructList.Clear();
                 notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eModify;
                 notifyInfo.AffectedStructList = examedPatientStructList;
                 affectedStudyStructList.Add(notifyInfo);
-                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, affectedStudyStructList);
+                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, affectedStudyStructList, -1);
                 notifyInfo.AffectedStructList.Clear();
                 affectedStudyStructList.Clear();
             }
@@ -476,14 +476,14 @@ namespace ALMEVIO.LogicOpt
                 notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eModify;
                 notifyInfo.AffectedStructList = studyStructList;
                 affectedStudyStructList.Add(notifyInfo);
-                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, affectedStudyStructList);
+                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, affectedStudyStructList, -1);
 
                 notifyInfo.AffectedStructList.Clear();
                 affectedStudyStructList.Clear();
                 notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eModify;
                 notifyInfo.AffectedStructList = examedPatientStructList;
                 affectedStudyStructList.Add(notifyInfo);
-                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, affectedStudyStructList);
+                Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, affectedStudyStructList, -1);
                 notifyInfo.AffectedStructList.Clear();
                 affectedStudyStructList.Clear();
             }
@@ -680,14 +680,14 @@ namespace ALMEVIO.LogicOpt
                     notifyInfo.AffectedStructList = affectedStudyStructList;
                     notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eDelete;
                     relatedPatientStructList.Add(notifyInfo);
-                    Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, relatedPatientStructList);
+                    Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, relatedPatientStructList, -1);
 
                     notifyInfo.AffectedStructList.Clear();
                     relatedPatientStructList.Clear();
                     notifyInfo.AffectedStructList = examedPatientStructList;
                     notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eDelete;
                     relatedPatientStructList.Add(notifyInfo);
-                    Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, relatedPatientStructList);
+                    Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, relatedPatientStructList, -1);
                     notifyInfo.AffectedStructList.Clear();
                     relatedPatientStructList.Clear();
                 }

@@ -191,7 +191,7 @@ namespace ALMEVIO.Operate
             bool bFindStudyError = false;
             // FindStudy leaves studyIndex at -1 when nothing matches, and bFindStudyError tells a
             // real failure apart from a simple miss.
-            m_LocalExamedStudySet.FindStudy(szStudyInstanceUID, localExamedStudySet.StudySetList, out studyIndex, out bFindStudyError);
+            m_LocalExamedStudySet.FindStudy(szStudyInstanceUID, localExamedStudySet.StudySetList, ref studyIndex, ref bFindStudyError);
             if (-1 != studyIndex)
             {
                 List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
@@ -207,7 +207,7 @@ namespace ALMEVIO.Operate
                     newStudyStruct.StudyReserve1 = "True";
                     // ModifyStudy gets the edited clone and the current struct, so the stored
                     // study stays as it was until the update itself runs.
-                    Manager.GetInstance().localExamedStudySet.ModifyStudy(newStudyStruct, Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct, out szErrorMessage);
+                    Manager.GetInstance().localExamedStudySet.ModifyStudy(newStudyStruct, Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct, ref szErrorMessage);
                 }
             }
             else
@@ -236,7 +236,7 @@ namespace ALMEVIO.Operate
             loadingSetSeries.DeleteImage(szStudyInstanceUID, lstDeletedImageSOPInstanceUID);
 
             Struct_Study loadingStruct_Study = new Struct_Study();
-            bool bGotStudyInfo = ALMEVIO.Operate.Operator_Study.GetStudyStruct(szStudyInstanceUID, out loadingStruct_Study);
+            bool bGotStudyInfo = ALMEVIO.Operate.Operator_Study.GetStudyStruct(szStudyInstanceUID, ref loadingStruct_Study);
             if (!bGotStudyInfo)
             {
                 return false;
@@ -249,7 +249,7 @@ namespace ALMEVIO.Operate
             int studyIndex = -1;
             bool bFindStudyError = false;
             List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
-            Manager.GetInstance().localExamedStudySet.FindStudy(LoadingPatientStudyData.szStudyInstanceUID, lstStudySet, out studyIndex, out bFindStudyError);
+            Manager.GetInstance().localExamedStudySet.FindStudy(LoadingPatientStudyData.szStudyInstanceUID, lstStudySet, ref studyIndex, ref bFindStudyError);
             if (!bFindStudyError)
             {
                 return false;
@@ -258,7 +258,7 @@ namespace ALMEVIO.Operate
 
             // ModifyStudy returns 1 on success; any other value means the database row was not
             // updated, even though the image is already gone from the series.
-            if (1 != loadingSetStudy.ModifyStudy(loadingStruct_Study, out szErrorMessage))
+            if (1 != loadingSetStudy.ModifyStudy(loadingStruct_Study, ref szErrorMessage))
             {
                 return false;
             }
@@ -277,7 +277,7 @@ namespace ALMEVIO.Operate
             bool bFindStudyError = false;
 
 
-            m_LocalExamedStudySet.FindStudy(szStudyInstanceUID, localExamedStudySet.StudySetList, out studyIndex, out bFindStudyError);
+            m_LocalExamedStudySet.FindStudy(szStudyInstanceUID, localExamedStudySet.StudySetList, ref studyIndex, ref bFindStudyError);
             if (-1 != studyIndex)
             {
                 List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
@@ -289,7 +289,7 @@ namespace ALMEVIO.Operate
                     // StudyBackUp holds the disc-burn flag as the text "True"; false leaves it
                     // unchanged.
                     newStudyStruct.StudyBackUp = "True";
-                    Manager.GetInstance().localExamedStudySet.ModifyStudy(newStudyStruct, Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct, out szErrorMessage);
+                    Manager.GetInstance().localExamedStudySet.ModifyStudy(newStudyStruct, Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct, ref szErrorMessage);
                 }
             }
             else
@@ -313,7 +313,7 @@ namespace ALMEVIO.Operate
         {
             int studyIndex = -1;
             bool bFindStudyError = false;
-            m_LocalExamedStudySet.FindStudy(szStudyInstanceUID, localExamedStudySet.StudySetList, out studyIndex, out bFindStudyError);
+            m_LocalExamedStudySet.FindStudy(szStudyInstanceUID, localExamedStudySet.StudySetList, ref studyIndex, ref bFindStudyError);
             if (-1 != studyIndex)
             {
                 List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
@@ -325,7 +325,7 @@ namespace ALMEVIO.Operate
                     // StudyReserve2 holds the reported flag as the text "True", the same way
                     // StudyReserve1 holds the printed flag.
                     newStudyStruct.StudyReserve2 = "True";
-                    Manager.GetInstance().localExamedStudySet.ModifyStudy(newStudyStruct, Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct, out szErrorMessage);
+                    Manager.GetInstance().localExamedStudySet.ModifyStudy(newStudyStruct, Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct, ref szErrorMessage);
                 }
             }
             else
@@ -366,7 +366,7 @@ namespace ALMEVIO.Operate
             // patient, padded by Common.PaddingNum; for example 2 becomes the padded form of 3.
             modifiedStudyStruct.StudyID = Common.PaddingNum(nAutoNumber + 1);
             //步骤3：删除原待检开始检查库 新库到达 
-            GetInstance().localWaitingStudySet.ModifyStudy(modifiedStudyStruct, studySet.StudyStruct, out szErrorMessage);
+            GetInstance().localWaitingStudySet.ModifyStudy(modifiedStudyStruct, studySet.StudyStruct, ref szErrorMessage);
             string szStudyInstanceUID = modifiedStudyStruct.StudyInstanceUID;
             List<Set_Study> StudyTemp = GetInstance().localWaitingStudySet.StudySetList;
 
@@ -413,7 +413,7 @@ namespace ALMEVIO.Operate
             Struct_Patient  modifiedPatientStruct = patientSet.PatientStruct.Clone();
 
             modifiedPatientStruct.PatientExamed = true;     
-            GetInstance().localWaitingPatientsSet.ModifyPatient(modifiedPatientStruct, patientSet.PatientStruct, out szErrorMessage);
+            GetInstance().localWaitingPatientsSet.ModifyPatient(modifiedPatientStruct, patientSet.PatientStruct, ref szErrorMessage);
 
             int PatientAutoNumber = modifiedPatientStruct.PatientAutoNumber;
             List<Set_Patient> PatientTemp = GetInstance().localWaitingPatientsSet.PatientSetList;
@@ -457,7 +457,7 @@ namespace ALMEVIO.Operate
             Set_Series loadingSetSeries = null;
             int patientIndex = -1;
             int studyIndex = -1;
-            bool bFindStudyFlag = Set_Study.FindStudy(szLoadingStudyInstanceUID, Set_ExamedStudy.GetInstance().StudySetList, out studyIndex);
+            bool bFindStudyFlag = Set_Study.FindStudy(szLoadingStudyInstanceUID, Set_ExamedStudy.GetInstance().StudySetList, ref studyIndex);
             if (!bFindStudyFlag)
             {
                 Foundation.Logger.Logger.WriteError("Set_Study.FindStudy失败!", Foundation.Logger.ApplicationEnum.PCXDB);
@@ -483,7 +483,7 @@ namespace ALMEVIO.Operate
             bool quitFlag = false;
             string studyInstanceUID = LoadingPatientStudyData.szStudyInstanceUID;
             List<Set_Study> lstStudySetTemp = GetInstance().localExamedStudySet.StudySetList;
-            GetInstance().localExamedStudySet.FindStudy(studyInstanceUID, lstStudySetTemp, out studyIndex);
+            GetInstance().localExamedStudySet.FindStudy(studyInstanceUID, lstStudySetTemp, ref studyIndex);
             if (-1 == studyIndex)
             {
                 return;
@@ -701,16 +701,16 @@ namespace ALMEVIO.Operate
             List<string> ImageSetListTemp = new List<string>();
 
 
-            bool bGetSeriesSetList = ALMEVIO.Operate.Operator_Study.FindSeries(StudyInstanceUID, out SeriesSetListTemp);
+            bool bGetSeriesSetList = ALMEVIO.Operate.Operator_Study.FindSeries(StudyInstanceUID, ref SeriesSetListTemp);
             for (int i = 0; i < SeriesSetListTemp.Count; i++)
             {
                 // Each call replaces ImageSetListTemp, so only the images of the last series get
                 // to the loop below.
-                bGetSeriesSetList = ALMEVIO.Operate.Operator_Series.FindImage(SeriesSetListTemp[i], out ImageSetListTemp);
+                bGetSeriesSetList = ALMEVIO.Operate.Operator_Series.FindImage(SeriesSetListTemp[i], ref ImageSetListTemp);
             }
             for (int i = 0; i < ImageSetListTemp.Count; i++)
             {
-                bool bGetImageNum = ALMEVIO.Operate.Operator_Image.FindImageIsDelete(ImageSetListTemp[i], out imagepath);
+                bool bGetImageNum = ALMEVIO.Operate.Operator_Image.FindImageIsDelete(ImageSetListTemp[i], ref imagepath);
                 if (imagepath != "")
                 {
                     string[] strArr = imagepath.Split('\\');
