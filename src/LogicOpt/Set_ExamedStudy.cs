@@ -780,7 +780,7 @@ namespace ALMEVIO.LogicOpt
                 {
                     return false;
                 }
-                for (int i = 0; i < m_studyOpt.StudyInstanceUID.Count; i++)
+                for (int i = 0; i < listStudyInstanceUID.Count; i++)
                 {
                     m_studyBKOpt.SetStudyDeleted(listStudyInstanceUID[i]);
                 }
@@ -838,7 +838,7 @@ namespace ALMEVIO.LogicOpt
                     List<Struct_Study> studySetStructList = null;
                     int nOffset = (int)m_maxPatientCountConfig - Set_ExamedStudy.GetInstance().StudySetList.Count;   //求查询偏移量
                     studySetStructList = m_studyOpt.SearchStudyBeforeModifyDateTime(nOffset,
-                        Set_ExamedStudy.GetInstance().StudySetList[Set_ExamedStudy.GetInstance().StudySetList.Count - 1].StudyStruct.StudyDateTime);
+                        Set_ExamedStudy.GetInstance().StudySetList[Set_ExamedStudy.GetInstance().StudySetList.Count - 1].StudyStruct.PatientLastModifyDate);
                     if (studySetStructList.Count != 0)
                     {
                         for (int i = 0; i < studySetStructList.Count; i++)

@@ -588,7 +588,7 @@ namespace ALMEVIO.LogicOpt
                     return false;
 
                 //处理备份表
-                for (int k = 0; k < m_studyOpt.StudyInstanceUID.Count; k++)
+                for (int k = 0; k < listStudyInstanceUID.Count; k++)
                 {
                     m_studyBKOpt.SetStudyDeleted(listStudyInstanceUID[k]);
                 }

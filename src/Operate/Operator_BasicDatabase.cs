@@ -132,8 +132,8 @@ namespace ALMEVIO.Operate
 			return SQLSentence;
 		}
 		/// <summary>
-		/// Dispatches on the runtime type name. Only bool, int, float, long and DateTime are
-		/// handled. Any other type, such as string or double, falls through and returns an empty
+		/// Dispatches on the runtime type name. Only bool, int, float, double, long and DateTime
+		/// are handled. Any other type, such as string, falls through and returns an empty
 		/// string. A null value throws at GetType.
 		/// </summary>
 		public static string GetSQLWhereSentence(string sFieldName, object ojFieldValue)
@@ -157,6 +157,11 @@ namespace ALMEVIO.Operate
 				// float
 				case "System.Single":
 					SQLSentence = GetFloatSQLWhereSentence(sFieldName, (float)ojFieldValue);
+					break;
+
+				// double
+				case "System.Double":
+					SQLSentence = sFieldName + " = " + ((double)ojFieldValue).ToString();
 					break;
 
 				// Long

@@ -96,7 +96,8 @@ namespace ALMEVIO.Operate
             imageSOPList = listImageSOPInstanceUID.GetRange(iSQL * 30, listImageSOPInstanceUID.Count - iSQL * 30);
             strWhere = Operator_BasicDatabase.GetSQLWhereSentence("ImageSOPInstanceUID", imageSOPList, " OR ");
             strSQL = "DELETE FROM ImageInfo WHERE " + strWhere;
-            SQLList.Add(strSQL);
+            if (imageSOPList.Count != 0)
+                SQLList.Add(strSQL);
 
             try
             {

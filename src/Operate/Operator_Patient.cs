@@ -277,7 +277,8 @@ namespace ALMEVIO.Operate
 				listPatientAutoNumberTemp = listPatientAutoNumber.GetRange (iGroup * 30, listPatientAutoNumber.Count - iGroup * 30);
 				swhere = Operator_BasicDatabase.GetSQLWhereSentence ("PatientAutoNumber", listPatientAutoNumberTemp, " OR ");
 				sqlStr = "DELETE FROM PatientInfo WHERE " + swhere;
-				sqlStrArray.Add (sqlStr);
+				if (listPatientAutoNumberTemp.Count != 0)
+					sqlStrArray.Add (sqlStr);
 				m_Result = Operator_DatabaseConnect.DBTransactionExcute (sqlStrArray);
 			}
 			catch (Exception ex)

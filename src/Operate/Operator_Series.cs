@@ -113,7 +113,8 @@ namespace ALMEVIO.Operate
 			listSeriesInstanceUIDTemp = listSeriesInstanceUID.GetRange (iGroup * 30, listSeriesInstanceUID.Count - iGroup * 30);
 			swhere = Operator_BasicDatabase.GetSQLWhereSentence ("SeriesInstanceUID", listSeriesInstanceUIDTemp, " OR ");
 			sqlStr = "DELETE FROM SeriesInfo WHERE " + swhere;
-			sqlStrArray.Add (sqlStr);
+			if (listSeriesInstanceUIDTemp.Count != 0)
+				sqlStrArray.Add (sqlStr);
 
 			try
 			{

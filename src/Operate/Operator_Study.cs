@@ -257,7 +257,8 @@ namespace ALMEVIO.Operate
             StudyInstanceUIDList = listStudyInstanceUID.GetRange(totalTransNum * 30, listStudyInstanceUID.Count - totalTransNum * 30);
             StrStudyInstanceUIDWhere = Operator_BasicDatabase.GetSQLWhereSentence("StudyInstanceUID", StudyInstanceUIDList, " OR ");
             strSQL = "DELETE FROM StudyInfo WHERE " + StrStudyInstanceUIDWhere;
-            strTransactionSQLList.Add(strSQL);
+            if (StudyInstanceUIDList.Count != 0)
+                strTransactionSQLList.Add(strSQL);
             try
             {
                 bSuccess = Operator_DatabaseConnect.DBTransactionExcute(strTransactionSQLList);
