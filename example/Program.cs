@@ -21,10 +21,39 @@ public static class Program
         changerStudy.ChangeLocalStudyUI += list => PrintNotice("study", list);
         changerSeries.ChangeLocalSeriesUI += list => PrintNotice("series", list);
         changerImage.ChangeLocalImageUI += list => PrintNotice("image", list);
+        Operator_BasicDatabase.ChangeLocalWaitingStudy += list => PrintNotice("waiting study", list);
 
         Manager.InitLocalExamedPatientSetList();
         Manager.InitLocalWaitingPatientSetList();
         Manager.InitLocalRemoteStudySetList();
+
+        PrintLists(manager);
+
+        // A patient is registered, the exam starts, and the workstation quits it with no image
+        // taken: its message sends the study back to the waiting list.
+        Struct_Study study = new Struct_Study();
+        study.PatientID = "DEMO-" + DateTime.Now.ToString("HHmmss");
+        study.StudyPatientID = study.PatientID;
+        study.PatientName = "Demo Patient";
+        study.PatientSex = "F";
+        study.PatientBirthDate = new DateTime(1985, 4, 12);
+        study.PatientLastModifyDate = DateTime.Now;
+        study.StudyDateTime = DateTime.Now;
+        study.StudyInstanceUID = XBasis.Common.CreateInstanceUID();
+        study.StudyStatus = "Uninspect";
+        int nErrorCode = 0;
+        string szErrorMessage = string.Empty;
+        Set_Study waitingStudy = manager.localWaitingStudySet.AddStudy(study, ref nErrorCode, ref szErrorMessage);
+        Console.WriteLine("registered {0}", waitingStudy.StudyStruct);
+
+        manager.WaitingStudyChangeExamedStudy(waitingStudy);
+        Manager.InitLocalExamedPatientSetList();
+        Console.WriteLine("exam started: StudyID {0}, {1}", waitingStudy.StudyStruct.StudyID, waitingStudy.StudyStruct.StudyStatus);
+
+        PublicData.LoadingPatientStudyData.szStudyInstanceUID = study.StudyInstanceUID;
+        PublicData.PostProcessData.m_lstStudy.Add(new PublicData.PostProcessStudy());
+        PublicData.MainConsole.SendMessagePatientListNoImage(0);
+        Console.WriteLine("exam quit with no image");
 
         PrintLists(manager);
     }

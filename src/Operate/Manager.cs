@@ -498,11 +498,10 @@ namespace ALMEVIO.Operate
             // image was removed or none was taken.
             if (reserveInt1 == 0) //退出一个没有任何图片的检查链接
             {
-                // If Struct_Study is a class, both names point at the study's own struct, so the
-                // edits below also change it and the memo's "from" and "to" values come out the
-                // same.
-                Struct_Study newStudyOfLoading = studyOfLoading.StudyStruct;
-                Struct_Study deletedStudyOfLoading = newStudyOfLoading;
+                // newStudyOfLoading keeps the values before the quit for the memo; the edits below
+                // change the study's own struct, which UpdateStudy_Quit writes.
+                Struct_Study newStudyOfLoading = studyOfLoading.StudyStruct.Clone();
+                Struct_Study deletedStudyOfLoading = studyOfLoading.StudyStruct;
 
                 deletedStudyOfLoading.StudyID = string.Empty;
                 deletedStudyOfLoading.StudyStatus = "Uninspect";
@@ -704,8 +703,7 @@ namespace ALMEVIO.Operate
             bool bGetSeriesSetList = ALMEVIO.Operate.Operator_Study.FindSeries(StudyInstanceUID, ref SeriesSetListTemp);
             for (int i = 0; i < SeriesSetListTemp.Count; i++)
             {
-                // Each call replaces ImageSetListTemp, so only the images of the last series get
-                // to the loop below.
+                // Each call adds the images of one series to ImageSetListTemp.
                 bGetSeriesSetList = ALMEVIO.Operate.Operator_Series.FindImage(SeriesSetListTemp[i], ref ImageSetListTemp);
             }
             for (int i = 0; i < ImageSetListTemp.Count; i++)
