@@ -36,6 +36,8 @@ namespace ALMEVIO.Tests
             Set_ExamedStudy.GetInstance().InitStudySetList(false);
             Set_WaitingStudy.GetInstance().InitWaitingStudySetList(false);
             Set_RemoteStudy.GetInstance().InitRemoteStudySetList(false);
+            Set_ExamedPatients.GetInstance().InitPatientSetList();
+            Set_WaitingPatients.GetInstance().InitPatientSetList();
             LoadingPatientStudyData.szStudyInstanceUID = string.Empty;
             LoadingPatientStudyData.m_nPatientAutoNumber = 0;
             LoadingPatientStudyData.m_nStudyMaxImageNumber = 0;

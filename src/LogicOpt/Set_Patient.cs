@@ -76,7 +76,7 @@ namespace ALMEVIO.LogicOpt
             for(int i = 0; i < dataTable.Rows.Count; i++)
             {
                 Set_Study studySet = new Set_Study();
-                studySet.StudyStruct = (Struct_Study)Operator_BasicDatabase.GetStruct("StudyInfo", dataTable.Rows[i]);
+                studySet.StudyStruct = (Struct_Study)Operator_BasicDatabase.GetStruct("ExamedStudyInfo", dataTable.Rows[i]);
                 studySet.SeriesSetList = null;
                 studySet.StudyStruct.StudyPatientID = PatientStruct.PatientID;
                 studySetList.Add(studySet);
@@ -316,7 +316,7 @@ namespace ALMEVIO.LogicOpt
                 Operator_DatabaseConnect.DBDataTableExcute(szSql);
                 for(int i = 0; i < Operator_DatabaseConnect.ResultDataTable.Rows.Count; i++)
                 {
-                    listStudyStruct.Add((Struct_Study)Operator_BasicDatabase.GetStruct("StudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[i]));
+                    listStudyStruct.Add((Struct_Study)Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[i]));
                 }
 
                 //Dispose Basis Object to Free Memory 
@@ -502,6 +502,7 @@ namespace ALMEVIO.LogicOpt
         private class PatientStudySetIndexInfo
         {
             public int memoryType = -1;
+            public string studyInstanceUID = string.Empty;
             public int localPatientSetIndex = -1;
             public int localStudySetIndex = -1;
             public int searchPatientSetIndex = -1;
@@ -571,7 +572,7 @@ namespace ALMEVIO.LogicOpt
                     bFindInExamedPatientSetList = FindStudy(listStudyInstanceUID[i], Set_ExamedPatients.GetInstance().PatientSetList, ref localPatientSetIndex, ref localStudySetIndex);
                     if(!bFindInExamedPatientSetList && !bFindInWaitingPatientSetList)
                     {
-                        break;
+                        continue;
                     }
 
                     //Cache Index Info
@@ -581,6 +582,7 @@ namespace ALMEVIO.LogicOpt
                     {
                         deletingStudyPatientAutoNumber = Set_ExamedPatients.GetInstance().PatientSetList[localPatientSetIndex].PatientStruct.PatientAutoNumber;
                         patientStudySetIndexInfo.memoryType = StudyStructMemoryType.eInExaminedMemory;
+                        patientStudySetIndexInfo.studyInstanceUID = listStudyInstanceUID[i];
                         patientStudySetIndexInfo.localPatientSetIndex = localPatientSetIndex;
                         patientStudySetIndexInfo.localStudySetIndex = localStudySetIndex;
                         relativePatientStudySetIndexInfo.Add(patientStudySetIndexInfo);
@@ -659,8 +661,10 @@ namespace ALMEVIO.LogicOpt
 
                     switch(tempMemoryType)
                     {
-                        case StudyStructMemoryType.eInNone:
+                        case StudyStructMemoryType.eInExaminedMemory:
                             {
+                                // Earlier removals move patients and studies, so the indexes are found again.
+                                FindStudy(tempSetIndexInfo.studyInstanceUID, Set_ExamedPatients.GetInstance().PatientSetList, ref tempSetIndexInfo.localPatientSetIndex, ref tempSetIndexInfo.localStudySetIndex);
                                 affectedStudyStructList.Add(Set_ExamedPatients.GetInstance().PatientSetList[tempSetIndexInfo.localPatientSetIndex].StudySetList[tempSetIndexInfo.localStudySetIndex].StudyStruct);
 
                                 examedPatientStructList.Add(Set_ExamedPatients.GetInstance().PatientSetList[tempSetIndexInfo.localPatientSetIndex]);

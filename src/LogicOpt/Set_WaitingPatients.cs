@@ -84,15 +84,7 @@ namespace ALMEVIO.LogicOpt
         /// </summary>
         public void InitPatientSetList()
         {
-            string sqlWord = "SELECT " + PatientInfoFields.PatientID + ","
-                                        + PatientInfoFields.PatientName + ","
-                                        + PatientInfoFields.PatientBirthDate + ","
-                                        + PatientInfoFields.PatientSex + ","
-                                        + PatientInfoFields.PatientOtherIDs + ","
-                                        + PatientInfoFields.PatientOtherNames + ","
-                                        + PatientInfoFields.PatientEthnicGroup + ","
-                                        + PatientInfoFields.PatientComments
-                                        + " FROM " + TableName.StudyInfo + " WHERE " + PatientInfoFields.PatientExamed + " = " + Boolean.FalseString;
+            string sqlWord = "SELECT * FROM " + TableName.PatientInfo + " WHERE " + PatientInfoFields.PatientExamed + " = " + Boolean.FalseString;
             try
             {
                 Operator_DatabaseConnect.DBDataTableExcute(sqlWord);

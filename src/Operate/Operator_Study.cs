@@ -149,6 +149,7 @@ namespace ALMEVIO.Operate
             string strSQL = string.Empty;
 
             strSQL = "INSERT INTO StudyInfo";
+            strSQL = strSQL + " (PatientAutoNumber,PatientID,PatientName,PatientBirthDate,PatientSex,PatientOtherIDs,PatientOtherNames,PatientEthnicGroup,PatientComments,PatientLastModifyDate,StudyInstanceUID,StudyPatientID,StudyID,StudyPathName,StudyDateTime,StudyStatus,StudySend1,StudySend2,StudySend3,StudyBackUp,StudyReferringPhysicianName,StudyReferringPhysicianID,StudyAccessionNumber,StudyDescription,StudyAdmitDiagnoseDescription,StudyPatientSize,StudyPatientWeight,StudyOccupation,StudyPatientTelephoneNumber,StudyAdditionalPatientHistory,StudyPatientAddress,StudyDAP,StudyExamTime,StudyReserve1,StudyReserve2,StudyReserve3,StudyReserve4,StudyReserve5,StudyReserve6,StudyReserve7,StudyReserve8,StudyReserveInt1,StudyReserveInt2,StudyMaxImageNumber)";
             strSQL = strSQL + " VALUES";
             strSQL = strSQL + "(" + addStudyStruct.PatientAutoNumber + ",'" + EscapeSqlText(addStudyStruct.PatientID) + "','" + EscapeSqlText(addStudyStruct.PatientName) + "','" + addStudyStruct.PatientBirthDate + "','" + EscapeSqlText(addStudyStruct.PatientSex)
                 + "','" + EscapeSqlText(addStudyStruct.PatientOtherIDs) + "','" + EscapeSqlText(addStudyStruct.PatientOtherNames) + "','" + EscapeSqlText(addStudyStruct.PatientEthnicGroup) + "','" + EscapeSqlText(addStudyStruct.PatientComments) + "'"
@@ -759,7 +760,7 @@ namespace ALMEVIO.Operate
                 if (Operator_DatabaseConnect.ResultDataTable.Rows.Count != 0)
                 {
                     Struct_Study studyStruct = new Struct_Study();
-                    studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("StudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
+                    studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
                     szStudyPathName = studyStruct.StudyPathName;
                     Operator_DatabaseConnect.ResultDataTable.Reset();
                     return true;
