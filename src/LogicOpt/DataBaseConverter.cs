@@ -75,7 +75,7 @@ namespace ALMEVIO.LogicOpt
         public static void AddNewColumn()
         {
             string updateDBCommandStr;
-            updateDBCommandStr = "ALTER TABLE StudyInfo ADD COLUMN StudySend Text,StudyBackUp Text,StudyReserve6 Text,StudyReserve7 Text,StudyReserve8 Text," +
+            updateDBCommandStr = "ALTER TABLE StudyInfo ADD COLUMN StudySend1 Text,StudySend2 Text,StudySend3 Text,StudyBackUp Text,StudyReserve6 Text,StudyReserve7 Text,StudyReserve8 Text," +
                                "PatientAutoNumber autoincrement(100000,1)," +
                                "PatientID Text(100)," +
                                "PatientName Text(100)," +
@@ -144,7 +144,9 @@ namespace ALMEVIO.LogicOpt
                 " StudyDateTime  DateTime, " +
                 " StudyModifyMemo  Memo, " +
                 " StudyStatus   Text(10), " +
-                " StudySend    Text(50), " +
+                " StudySend1    Text(50), " +
+                " StudySend2    Text(50), " +
+                " StudySend3    Text(50), " +
                 " StudyBackUp   Text(50), " +
                 " StudyReferringPhysicianName   Text(50), " +
                 " StudyReferringPhysicianID    Text(50), " +
@@ -351,9 +353,9 @@ namespace ALMEVIO.LogicOpt
                 // same count; adding a column means adding a value at the same position.
                 updateDBCommandStr = updateDBCommandStr + " (StudyInstanceUID,StudyPatientID,StudyID,StudyPathName,StudyDateTime,StudyStatus,StudyReferringPhysicianName,StudyReferringPhysicianID,StudyAccessionNumber,StudyDescription,StudyAdmitDiagnoseDescription,StudyPatientSize,StudyPatientWeight,StudyOccupation,StudyPatientTelephoneNumber,StudyAdditionalPatientHistory,StudyPatientAddress,StudyDAP,StudyExamTime,StudyReserve1,StudyReserve2,StudyReserve3,StudyReserve4,StudyReserve5,StudyReserveInt1,StudyReserveInt2,StudyMaxImageNumber,StudySend1,StudySend2,StudySend3,StudyBackUp,StudyReserve6,StudyReserve7,StudyReserve8,PatientID,PatientName,PatientBirthDate,PatientSex,PatientOtherIDs,PatientOtherNames,PatientEthnicGroup,PatientComments,PatientLastModifyDate)";
                 updateDBCommandStr = updateDBCommandStr + " VALUES";
-                // The new row gets a fresh instance UID and DateTime.MinValue as its study date,
+                // The new row gets a fresh instance UID and the stored "no date" as its study date,
                 // with empty text and zero numbers as placeholders.
-                updateDBCommandStr = updateDBCommandStr + " ('" + XBasis.Common.CreateInstanceUID() + "','" + EscapeSqlText(addPatientStruct.PatientID) + "','" + String.Empty + "','" + String.Empty + "'," + "#" + DateTime.MinValue + "#" + ",'" + studyStatus + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "'," + 0 + "," + 0 + ",'" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "'," + 0 + "," + 0 + "," + 0 + ",'" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "'";
+                updateDBCommandStr = updateDBCommandStr + " ('" + XBasis.Common.CreateInstanceUID() + "','" + EscapeSqlText(addPatientStruct.PatientID) + "','" + String.Empty + "','" + String.Empty + "'," + "#" + XBasis.Common.GetMinDateTime() + "#" + ",'" + studyStatus + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "'," + 0 + "," + 0 + ",'" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "'," + 0 + "," + 0 + "," + 0 + ",'" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "','" + string.Empty + "'";
                 // Dates go between # signs, the Access date-literal form, written in the current
                 // culture's default DateTime format.
                 updateDBCommandStr = updateDBCommandStr + ",'" + EscapeSqlText(addPatientStruct.PatientID) + "','" + EscapeSqlText(addPatientStruct.PatientName) + "',#"
