@@ -77,13 +77,8 @@ namespace System.Data.OleDb
                 Type[] types = new Type[reader.FieldCount];
                 for (int i = 0; i < reader.FieldCount; i++)
                 {
-                    types[i] = AccessType(reader.GetDataTypeName(i), rows, i);
-                    string name = reader.GetName(i);
-                    for (int n = 1; dataTable.Columns.Contains(name); n++)
-                    {
-                        name = reader.GetName(i) + n;
-                    }
-                    dataTable.Columns.Add(name, types[i]);
+                    types[i] = AccessType(reader.GetDataTypeName(i));
+                    dataTable.Columns.Add(reader.GetName(i), types[i]);
                 }
                 foreach (object[] values in rows)
                 {
@@ -120,37 +115,25 @@ namespace System.Data.OleDb
 
         #region Access types
 
-        private static Type AccessType(string declaredType, List<object[]> rows, int column)
+        private static Type AccessType(string declaredType)
         {
-            string type = Regex.Replace(declaredType ?? string.Empty, @"\(.*$", string.Empty).Trim().ToUpperInvariant();
-            switch (type)
+            switch (Regex.Replace(declaredType, @"\(.*$", string.Empty).Trim().ToUpperInvariant())
             {
-                case "TEXT": case "LONGTEXT": case "MEMO": case "CHAR": case "VARCHAR":
+                case "TEXT": case "LONGTEXT": case "MEMO":
                     return typeof(string);
-                case "LONG": case "INT": case "INTEGER": case "COUNTER": case "AUTOINCREMENT":
+                case "LONG": case "INTEGER": case "COUNTER": case "AUTOINCREMENT":
                     return typeof(int);
                 case "SINGLE": case "REAL":
                     return typeof(float);
-                case "DOUBLE": case "FLOAT":
+                case "DOUBLE":
                     return typeof(double);
-                case "BIT": case "YESNO": case "BOOLEAN":
+                case "BIT":
                     return typeof(bool);
-                case "DATETIME": case "DATE":
+                case "DATETIME":
                     return typeof(DateTime);
             }
-            // An expression has no declared type: take it from the values.
-            foreach (object[] values in rows)
-            {
-                if (values[column] is long)
-                {
-                    return typeof(int);
-                }
-                if (values[column] is double)
-                {
-                    return typeof(double);
-                }
-            }
-            return typeof(string);
+            // An expression has no declared type: its values stay as SQLite gives them.
+            return typeof(object);
         }
 
         private static object ToAccessValue(object value, Type type)
@@ -355,7 +338,7 @@ namespace System.Data.OleDb
             {
                 typeName = "LongText";
             }
-            string collation = Regex.IsMatch(typeName, "^(Text|LongText|Char|VarChar)$", RegexOptions.IgnoreCase) ? " COLLATE NOCASE" : string.Empty;
+            string collation = Regex.IsMatch(typeName, "^(Text|LongText)$", RegexOptions.IgnoreCase) ? " COLLATE NOCASE" : string.Empty;
             return nameAndType[0] + " " + typeName + typeArguments + collation + type.Groups[3].Value;
         }
 
