@@ -85,6 +85,10 @@ namespace ALMEVIO.Tests
                 Set_Study added = TestDatabase.AddExamedStudy("NEW-1", "Cy Wu");
                 Assert.Equal(100003, added.StudyStruct.PatientAutoNumber);
                 Assert.Equal(1, TestDatabase.Count("SELECT * FROM StudyBackupInfo"));
+
+                // A patient without a birth date is not moved over, and the import says so.
+                Operator_DatabaseConnect.DBSpecialExcute("UPDATE PatientInfo SET PatientBirthDate = NULL WHERE PatientID = 'OLD-2'");
+                Assert.False(DataBaseConverter.ImportData());
             }
             finally
             {

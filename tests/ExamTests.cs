@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -75,30 +76,51 @@ namespace ALMEVIO.Tests
         public void J10_ImagesAreAddedAndDeletedWithTheStudysImageCount()
         {
             Manager manager = TestDatabase.Reset();
-            Set_Study study = ExamWithImages("P-1", 2);
-            string error = string.Empty;
-            Struct_Image stray = TestDatabase.NewImage(TestDatabase.NewSeries(study.StudyStruct, "9"), "1");
-            Assert.False(study.SeriesSetList[0].AddImage(0, study.StudyStruct.StudyInstanceUID, stray, ref error));
-            Assert.Equal("The Series doesn't exist!", error);
-            Assert.Equal(4, TestDatabase.Count("SELECT * FROM ImageInfo"));
-
-            // The workstation keeps the image count in StudyReserveInt1.
-            Struct_Study counted = study.StudyStruct.Clone();
-            counted.StudyReserveInt1 = 4;
-            Assert.Equal(1, manager.localExamedStudySet.ModifyStudy(counted, study.StudyStruct, ref error));
-            LoadForExam(manager.localExamedStudySet.StudySetList[0]);
-            Struct_Image deleted = manager.localExamedStudySet.StudySetList[0].SeriesSetList[1].ImageStructList[0];
-
-            using (NoticeRecorder recorder = new NoticeRecorder())
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
             {
-                Assert.True(manager.DeleteImage(study.StudyStruct.PatientAutoNumber, study.StudyStruct.StudyInstanceUID, deleted.ImageSOPInstanceUID));
-                Assert.Equal(NotifyInfo.DELETE, recorder.Notices.First(n => n.Key == "image").Value.ChangeStatus);
+                // A workstation whose numbers take a decimal comma.
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Set_Study study = ExamWithImages("P-1", 2);
+                string error = string.Empty;
+                Struct_Image stray = TestDatabase.NewImage(TestDatabase.NewSeries(study.StudyStruct, "9"), "1");
+                Assert.False(study.SeriesSetList[0].AddImage(0, study.StudyStruct.StudyInstanceUID, stray, ref error));
+                Assert.Equal("The Series doesn't exist!", error);
+                Assert.Equal(4, TestDatabase.Count("SELECT * FROM ImageInfo"));
+
+                // The workstation keeps the image count in StudyReserveInt1.
+                Struct_Study counted = study.StudyStruct.Clone();
+                counted.StudyReserveInt1 = 4;
+                counted.StudyDAP = 12.5;
+                Assert.Equal(1, manager.localExamedStudySet.ModifyStudy(counted, study.StudyStruct, ref error));
+                LoadForExam(manager.localExamedStudySet.StudySetList[0]);
+                Struct_Image deleted = manager.localExamedStudySet.StudySetList[0].SeriesSetList[1].ImageStructList[0];
+
+                using (NoticeRecorder recorder = new NoticeRecorder())
+                {
+                    Assert.True(manager.DeleteImage(study.StudyStruct.PatientAutoNumber, study.StudyStruct.StudyInstanceUID, deleted.ImageSOPInstanceUID));
+                    Assert.Equal(NotifyInfo.DELETE, recorder.Notices.First(n => n.Key == "image").Value.ChangeStatus);
+                }
+                Assert.Equal(3, TestDatabase.Count("SELECT * FROM ImageInfo"));
+                Assert.Equal(0, TestDatabase.Count("SELECT * FROM ImageInfo WHERE ImageSOPInstanceUID = '" + deleted.ImageSOPInstanceUID + "'"));
+                Assert.Single(manager.localExamedStudySet.StudySetList[0].SeriesSetList[1].ImageStructList);
+                Assert.Equal(3, (int)TestDatabase.Value("SELECT StudyReserveInt1 FROM StudyInfo"));
+                Assert.Equal(3, manager.localExamedStudySet.StudySetList[0].StudyStruct.StudyReserveInt1);
+                Assert.Equal(12.5, (double)TestDatabase.Value("SELECT StudyDAP FROM StudyInfo"));
+
+                // An image that is not in memory does not stop the ones after it.
+                Set_Series first = manager.localExamedStudySet.StudySetList[0].SeriesSetList[0];
+                Assert.True(first.DeleteImage(study.StudyStruct.StudyInstanceUID, new List<string> { "1.2.3.unknown", first.ImageStructList[0].ImageSOPInstanceUID }));
+                Assert.Single(first.ImageStructList);
+
+                // A search that leaves the loaded study out of the examed list.
+                manager.localExamedStudySet.NewSearch(manager.localExamedStudySet.GetSearchString(0, "Nobody", DateTime.MinValue, DateTime.MinValue));
+                Assert.False(manager.DeleteImage(study.StudyStruct.PatientAutoNumber, study.StudyStruct.StudyInstanceUID, first.ImageStructList[0].ImageSOPInstanceUID));
             }
-            Assert.Equal(3, TestDatabase.Count("SELECT * FROM ImageInfo"));
-            Assert.Equal(0, TestDatabase.Count("SELECT * FROM ImageInfo WHERE ImageSOPInstanceUID = '" + deleted.ImageSOPInstanceUID + "'"));
-            Assert.Single(manager.localExamedStudySet.StudySetList[0].SeriesSetList[1].ImageStructList);
-            Assert.Equal(3, (int)TestDatabase.Value("SELECT StudyReserveInt1 FROM StudyInfo"));
-            Assert.Equal(3, manager.localExamedStudySet.StudySetList[0].StudyStruct.StudyReserveInt1);
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -187,6 +209,9 @@ namespace ALMEVIO.Tests
                 File.WriteAllText(file, "DICM");
                 expected.Add(file);
             }
+            // An image whose file is not under the folder is left out.
+            File.Delete(expected[3]);
+            expected.RemoveAt(3);
 
             string[] found = manager.GetDCMFromDirectoryAndDB(study.StudyStruct.StudyInstanceUID, folder, false);
 

@@ -170,6 +170,8 @@ namespace ALMEVIO.Tests
             Assert.Equal(0, TestDatabase.Count("SELECT * FROM StudyInfo"));
             Assert.All(Set_ExamedPatients.GetInstance().PatientSetList, p => Assert.Empty(p.StudySetList));
             Assert.EndsWith(first.StudyStruct.StudyInstanceUID + ", " + edited.StudyInstanceUID + " deleted ", PatientMemo(ann.PatientStruct.PatientAutoNumber));
+            // A study that is no longer in memory.
+            Assert.True(ann.DeleteStudy(new List<string> { first.StudyStruct.StudyInstanceUID }));
 
             ann.InitStudySetList(false);
             Assert.Empty(ann.StudySetList);

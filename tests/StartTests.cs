@@ -37,6 +37,8 @@ namespace ALMEVIO.Tests
             Set_Series seriesSet = first.SeriesSetList[0];
             Assert.True(seriesSet.AddImage(first.StudyStruct.PatientAutoNumber, first.StudyStruct.StudyInstanceUID, TestDatabase.NewImage(series, "1"), ref error));
             Assert.True(seriesSet.AddImage(first.StudyStruct.PatientAutoNumber, first.StudyStruct.StudyInstanceUID, TestDatabase.NewImage(series, "2"), ref error));
+            // An image row whose reserve numbers are empty.
+            Operator_DatabaseConnect.DBSpecialExcute("UPDATE ImageInfo SET ImageReserveInt1 = NULL, ImageReserveInt2 = NULL, ImageReserveInt3 = NULL WHERE ImageAcquisitionNumber = '2'");
 
             using (NoticeRecorder recorder = new NoticeRecorder())
             {

@@ -220,11 +220,16 @@ namespace ALMEVIO.Tests
             TestDatabase.AddExamedStudy("P-1", "Ann Lee");
             first.AddSeries(TestDatabase.NewSeries(first.StudyStruct, "1"));
             first.AddSeries(TestDatabase.NewSeries(first.StudyStruct, "2"));
+            string error = string.Empty;
+            foreach (Set_Series series in first.SeriesSetList)
+            {
+                Assert.True(series.AddImage(0, first.StudyStruct.StudyInstanceUID, TestDatabase.NewImage(series.SeriesStruct, series.SeriesStruct.SeriesNumber), ref error));
+            }
 
             Assert.Equal(2, manager.GetCurrentStudyNumber("P-1"));
             Assert.Equal(0, manager.GetCurrentStudyNumber("P-9"));
             Assert.Equal(2, manager.GetCurrentSeriesNumber(first.StudyStruct.StudyInstanceUID));
-            Assert.Equal(1, manager.GetCurrentStudyImageNumber(first.StudyStruct.StudyInstanceUID));
+            Assert.Equal(2, manager.GetCurrentStudyImageNumber(first.StudyStruct.StudyInstanceUID));
         }
 
         [Fact]
@@ -248,10 +253,11 @@ namespace ALMEVIO.Tests
             Assert.Equal(string.Empty, set.GetSearchString(6, null, new DateTime(2020, 7, 1), new DateTime(2020, 5, 1)));
             Assert.Equal(string.Empty, set.GetSearchString(1, "", DateTime.MinValue, DateTime.MinValue));
 
-            set.Relevant_Search(set.GetSearchString(1, "P-2", DateTime.MinValue, DateTime.MinValue), set.GetSearchString(0, "Chen", DateTime.MinValue, DateTime.MinValue), "P-2");
+            // Other patients of the name, then the patient's own studies.
+            set.Relevant_Search(set.GetSearchString(1, "P-2", DateTime.MinValue, DateTime.MinValue), set.GetSearchString(0, "Lee", DateTime.MinValue, DateTime.MinValue), "P-2");
+            Assert.Equal(new[] { "P-1", "P-2" }, set.StudySetList.Select(s => s.StudyStruct.PatientID));
+            set.Search(set.GetSearchString(9, null, DateTime.MinValue, DateTime.MinValue));
             Assert.Equal(new[] { "P-2" }, set.StudySetList.Select(s => s.StudyStruct.PatientID));
-            set.Search(null);
-            Assert.Equal(2, set.StudySetList.Count);
         }
 
         [Fact]

@@ -236,9 +236,8 @@ namespace ALMEVIO.LogicOpt
         }
 
         /// <summary>
-        /// Moves each PatientInfo row into StudyInfo through UpdateStudy; true only means the read
-        /// and loop finished, since the result of each UpdateStudy is overwritten and never
-        /// checked.
+        /// Moves each PatientInfo row into StudyInfo through UpdateStudy; false as soon as one
+        /// UpdateStudy fails.
         /// </summary>
         public static bool ImportData()
         {
@@ -262,6 +261,10 @@ namespace ALMEVIO.LogicOpt
                 {
                     sp = allPatientSetList[count];
                     blntest = UpdateStudy(sp.PatientStruct);
+                    if (!blntest)
+                    {
+                        return false;
+                    }
                 }
 
                 return true;

@@ -123,8 +123,9 @@ namespace ALMEVIO.LogicOpt
                 m_patientSetList = GetPatientSetList(Operator_DatabaseConnect.ResultDataTable, patientCount, ref patientStructList);
                 Operator_DatabaseConnect.ResultDataTable.Reset();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new DatabaseException(ex.Message);
             }
         }
 

@@ -678,7 +678,7 @@ namespace ALMEVIO.LogicOpt
                 ALMEVIO.Basis.NotifyObject.Study, null, 1);
             m_studySetList = new List<Set_Study>();
             string szTemp;
-            szTemp = "select * from StudyInfo where StudyStatus='Inspected' ORDER BY PatientLastModifyDate DESC ";
+            szTemp = "select * from StudyInfo where StudyStatus='Inspected' And " + szSearchCondition + " ORDER BY PatientLastModifyDate DESC ";
             try
             {
                 Operator_DatabaseConnect.ResultDataTable.Reset();
@@ -729,7 +729,7 @@ namespace ALMEVIO.LogicOpt
                 Operator_DatabaseConnect.DBDataTableExcute(szTemp);
                 int maxPatientCount = Operator_DatabaseConnect.ResultDataTable.Rows.Count;
                 ArrayList studyList = new ArrayList();
-                m_studySetList = GetStudySetList(Operator_DatabaseConnect.ResultDataTable, maxPatientCount, ref studyList, true);
+                m_studySetList.AddRange(GetStudySetList(Operator_DatabaseConnect.ResultDataTable, maxPatientCount, ref studyList, true));
                 Operator_DatabaseConnect.ResultDataTable.Reset();
                 szTemp = string.Empty;
             }

@@ -153,12 +153,7 @@ namespace ALMEVIO.LogicOpt
 
                 Operator_DatabaseConnect.DBDataTableExcute(szSql);
                 ArrayList studyStructList = new ArrayList();
-                if(m_studySetList != null)
-                {
-                    m_studySetList.Clear();
-                }
-                m_studySetList = this.GetStudySetList(Operator_DatabaseConnect.ResultDataTable, ref studyStructList, false);
-                return m_studySetList;
+                return this.GetStudySetList(Operator_DatabaseConnect.ResultDataTable, ref studyStructList, false);
             }
             catch(Exception ex)
             {
@@ -629,7 +624,10 @@ namespace ALMEVIO.LogicOpt
                 String szPatientSql = string.Empty;
                 szPatientSelect = "UPDATE PatientInfo SET " + Operator_BasicDatabase.GetSQLWhereSentence("PatientLastModifiedDate", dtLastModifyDate) + " ";
                 szPatientSql = szPatientSelect + "WHERE " + Operator_BasicDatabase.GetSQLWhereSentence("PatientAutoNumber", patientAutoNumberList, " OR ");
-                Operator_DatabaseConnect.DBSpecialExcute(szPatientSql);
+                if(patientAutoNumberList.Count != 0)
+                {
+                    Operator_DatabaseConnect.DBSpecialExcute(szPatientSql);
+                }
 
                 //Remember
                 for(int i = 0; i < deletingStudyPatientInfoList.Count; i++)

@@ -162,7 +162,7 @@ namespace ALMEVIO.LogicOpt
         }
 
         /// <summary>
-        /// nErrorCode is 0 while the insert runs and 1 after it returns, whatever bSucceed holds;
+        /// nErrorCode is 0 while the insert runs and when it reports failure, and 1 after it succeeds;
         /// the return value is always null.
         /// </summary>
         public Set_RemoteStudy AddRemoteStudy( Struct_RemoteStudy addRemoteStudyStruct, ref int nErrorCode, ref string errorMessage)
@@ -179,6 +179,10 @@ namespace ALMEVIO.LogicOpt
                 // An exception from the insert leaves nErrorCode at 0 and is rethrown as
                 // DatabaseException.
                 throw new DatabaseException(ex.Message);
+            }
+            if (!bSucceed)
+            {
+                return studySet;
             }
 
             nErrorCode = 1;

@@ -397,10 +397,9 @@ namespace ALMEVIO.LogicOpt
 
                     if (!isFound)
                     {
-                        // The loop stops at the first image not found in memory, so later images
-                        // in the list stay in memory even though the database delete above has
-                        // already removed them.
-                        break;
+                        // An image not found in memory is skipped; the later images are still
+                        // removed from memory, as the database delete above removed them.
+                        continue;
                     }
 
                     // The study's struct is added only for the first image found, which assumes

@@ -181,7 +181,7 @@ namespace ALMEVIO.LogicOpt
                 modelBackup.PatientCreateDate = addPatientStruct.PatientCreateDate;
                 modelBackup.PatientEthnicGroup = addPatientStruct.PatientEthnicGroup;
                 modelBackup.PatientComments = addPatientStruct.PatientComments;
-                modelBackup.PatientModifyMemo = addPatientStruct.PatientBodyPart;
+                modelBackup.PatientModifyMemo = string.Empty;
                 modelBackup.PatientIsDeleted = false;
                 modelBackup.PatientReserve1 = addPatientStruct.PatientReserve1;
                 modelBackup.PatientReserve2 = addPatientStruct.PatientReserve2;

@@ -307,17 +307,15 @@ namespace ALMEVIO.LogicOpt
                                 }
                             }
                         }
-                        // valueList and tempList keep growing across loop passes, and the same
-                        // NotifyInfo is added again each time, so listeners get repeated notices
-                        // with growing lists.
+                        // One notice carries all of the patient's studies.
                         for (int i = 0; i < studysStruct.Count; i++)
                         {
                             valueList.Add(studysStruct[i]);
-                            notInfo.ChangeStatus = NotifyInfo.MODIFY;
-                            notInfo.AffectedStructList = valueList;
-                            tempList.Add(notInfo);
-                            Operator_BasicDatabase.Notify(NotifyDestination.LocalWaitingPatientsSet, NotifyObject.Study, tempList, 1);
                         }
+                        notInfo.ChangeStatus = NotifyInfo.MODIFY;
+                        notInfo.AffectedStructList = valueList;
+                        tempList.Add(notInfo);
+                        Operator_BasicDatabase.Notify(NotifyDestination.LocalWaitingPatientsSet, NotifyObject.Study, tempList, 1);
                     }
                 }
                 catch (System.Exception ex)

@@ -123,11 +123,11 @@ namespace ALMEVIO.Operate
         /// <param name="szStudyInstanceUID">检查库</param>
         public int GetCurrentStudyImageNumber(string szStudyInstanceUID)
         {
-            string SQL = "SELECT * FROM StudyInfo WHERE " +
-                            Operator_BasicDatabase.GetStringSQLWhereSentence("StudyInstanceUID", szStudyInstanceUID, false);
+            string SQL = "SELECT * FROM ImageInfo WHERE ImageSeriesInstanceUID IN (SELECT SeriesInstanceUID FROM SeriesInfo WHERE " +
+                            Operator_BasicDatabase.GetStringSQLWhereSentence("SeriesStudyInstanceUID", szStudyInstanceUID, false) + ")";
             try
             {
-                // The count is the number of StudyInfo rows matching the UID, read from the shared
+                // The count is the number of ImageInfo rows in the study's series, read from the shared
                 // ResultDataTable; the next query on the connection overwrites that table.
                 Operator_DatabaseConnect.DBDataTableExcute(SQL);
                 int nCurrentStudyImageNumber = Operator_DatabaseConnect.ResultDataTable.Rows.Count;
@@ -250,7 +250,7 @@ namespace ALMEVIO.Operate
             bool bFindStudyError = false;
             List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
             Manager.GetInstance().localExamedStudySet.FindStudy(LoadingPatientStudyData.szStudyInstanceUID, lstStudySet, ref studyIndex, ref bFindStudyError);
-            if (!bFindStudyError)
+            if (!bFindStudyError || studyIndex == -1)
             {
                 return false;
             }
@@ -723,8 +723,11 @@ namespace ALMEVIO.Operate
                 // 根据当前关键字从系统目录中查询DCM文件名列表
                 string[] iFiles = Directory.GetFiles(szDirectory, imageSetPath[i], SearchOption.AllDirectories);
                 strFileList = iFiles.ToList<string>();
-                // Takes the first match only; if no file matches, the [0] index throws.
-                captureFileList.Add(strFileList[0]);
+                // Takes the first match only; an image with no file under the folder is skipped.
+                if (strFileList.Count != 0)
+                {
+                    captureFileList.Add(strFileList[0]);
+                }
             }
             return captureFileList.ToArray();
         }

@@ -27,7 +27,7 @@ namespace ALMEVIO.Operate
             strSQL += ",'" + EscapeSqlText(studyBKStruct.StudyBackUp) + "','" + EscapeSqlText(studyBKStruct.StudyReferringPhysicianName) + "','" + EscapeSqlText(studyBKStruct.StudyReferringPhysicianID) + "','" + EscapeSqlText(studyBKStruct.StudyAccessionNumber) + "'";
             strSQL += ",'" + EscapeSqlText(studyBKStruct.StudyDescription) + "','" + EscapeSqlText(studyBKStruct.StudyAdmitDiagnoseDescription) + "','" + EscapeSqlText(studyBKStruct.StudyPatientSize) + "','" + EscapeSqlText(studyBKStruct.StudyPatientWeight) + "'";
             strSQL += ",'" + EscapeSqlText(studyBKStruct.StudyOccupation) + "','" + EscapeSqlText(studyBKStruct.StudyPatientTelephoneNumber) +  "','" + EscapeSqlText(studyBKStruct.StudyAdditionalPatientHistory) + "','" + EscapeSqlText(studyBKStruct.StudyPatientAddress) + "'";
-            strSQL += "," + studyBKStruct.StudyDAP + "," + studyBKStruct.StudyExamTime;
+            strSQL += "," + studyBKStruct.StudyDAP.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + studyBKStruct.StudyExamTime.ToString(System.Globalization.CultureInfo.InvariantCulture);
             strSQL += ",'" + EscapeSqlText(studyBKStruct.StudyReserve1) + "','" + EscapeSqlText(studyBKStruct.StudyReserve2) + "','" + EscapeSqlText(studyBKStruct.StudyReserve3) + "','" + EscapeSqlText(studyBKStruct.StudyReserve4) + "'";
             strSQL += ",'" + EscapeSqlText(studyBKStruct.StudyReserve5) + "','" + EscapeSqlText(studyBKStruct.StudyReserve6) + "','" + EscapeSqlText(studyBKStruct.StudyReserve7) + "','" + EscapeSqlText(studyBKStruct.StudyReserve8) + "'";
             strSQL += "," + studyBKStruct.StudyReserveInt1 + "," + studyBKStruct.StudyReserveInt2 + "," + studyBKStruct.StudyMaxImageNumber;

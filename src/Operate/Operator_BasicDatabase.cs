@@ -161,7 +161,7 @@ namespace ALMEVIO.Operate
 
 				// double
 				case "System.Double":
-					SQLSentence = sFieldName + " = " + ((double)ojFieldValue).ToString();
+					SQLSentence = sFieldName + " = " + ((double)ojFieldValue).ToString(System.Globalization.CultureInfo.InvariantCulture);
 					break;
 
 				// Long
@@ -252,8 +252,8 @@ namespace ALMEVIO.Operate
 		{
 			// 返回的SQL语句
 			string SQLSentence = string.Empty;
-			// The float is written with the current culture's ToString.
-			SQLSentence = sFieldName + " = " + fFieldValue.ToString();
+			// The float is written with a point as the decimal separator, as SQL takes it.
+			SQLSentence = sFieldName + " = " + fFieldValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
 			return SQLSentence;
 		}
@@ -388,10 +388,10 @@ namespace ALMEVIO.Operate
 
 
 			// Same rules as the integer range: equal bounds give an equality test, reversed bounds
-			// are swapped, and both ends are inclusive. Values use the current culture's ToString.
+			// are swapped, and both ends are inclusive. Values are written with a point.
 			if (fBeginFieldValue == fEndFieldValue)
 			{
-				SQLSentence = sFieldName + " = " + fBeginFieldValue.ToString();
+				SQLSentence = sFieldName + " = " + fBeginFieldValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else
 			{
@@ -402,7 +402,7 @@ namespace ALMEVIO.Operate
 					fBeginFieldValue = fTempValue;
 				}
 
-				SQLSentence = sFieldName + " >= " + fBeginFieldValue.ToString() + " AND " + sFieldName + " <= " + fEndFieldValue.ToString();
+				SQLSentence = sFieldName + " >= " + fBeginFieldValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + " AND " + sFieldName + " <= " + fEndFieldValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			return SQLSentence;
@@ -1597,10 +1597,10 @@ namespace ALMEVIO.Operate
 			if (row[18] != null) image.ImageInterAPRSmallCode = row[18].ToString();
 			if (row[19] != null) image.ImageInterAPRCode = row[19].ToString();
 			// Reserve int 1 goes through Convert.ToInt32, so it accepts any numeric column type.
-			// Reserve ints 2 and 3 are unboxed and must be Int32.
-			if (row[20] != null) image.ImageReserveInt1 = Convert.ToInt32(row[20]);
-			if (row[21] != null) image.ImageReserveInt2 = (int)row[21];
-			if (row[22] != null) image.ImageReserveInt3 = (int)row[22];
+			// Reserve ints 2 and 3 are unboxed and must be Int32. An empty column leaves 0.
+			if (row[20] != DBNull.Value) image.ImageReserveInt1 = Convert.ToInt32(row[20]);
+			if (row[21] != DBNull.Value) image.ImageReserveInt2 = (int)row[21];
+			if (row[22] != DBNull.Value) image.ImageReserveInt3 = (int)row[22];
 			image.ImageDeleted = (bool)row[23];
 			#endregion
 

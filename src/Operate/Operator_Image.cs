@@ -28,7 +28,7 @@ namespace ALMEVIO.Operate
             strsql += "('" + SqlEscape(addImageStruct.ImageSOPInstanceUID) + "'" + ",'" + SqlEscape(addImageStruct.ImageSeriesInstanceUID) + "'" + ",'"
                            + SqlEscape(addImageStruct.ImageAcquisitionNumber) + "'" + ",'" + SqlEscape(addImageStruct.ImageInstanceNumber) + "'" + ","
                            + addImageStruct.ImageType + ",#" + addImageStruct.ImageDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "#,'"
-                           + SqlEscape(addImageStruct.ImagePathName) + "'" + "," + addImageStruct.ImageKV + "," + addImageStruct.ImageMAS + ",'"
+                           + SqlEscape(addImageStruct.ImagePathName) + "'" + "," + addImageStruct.ImageKV.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + addImageStruct.ImageMAS.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",'"
                            + SqlEscape(addImageStruct.ImageStatus) + "'" + "," + addImageStruct.ImageField + "," + addImageStruct.ImageAcquisitionType + ","
                            + addImageStruct.ImageIsInverse.ToString() + "," + addImageStruct.ImageIsTraceImage.ToString() + ","
                            + addImageStruct.ImageIsSingleImage.ToString() + ",'" + SqlEscape(addImageStruct.ImageReserve1) + "'" + ",'"
@@ -52,6 +52,10 @@ namespace ALMEVIO.Operate
             catch (Exception ex)
             {
                 throw ex;
+            }
+            if (!flag)
+            {
+                return flag;
             }
             //通知
             ArrayList _AffectedGeomertryList = new ArrayList();

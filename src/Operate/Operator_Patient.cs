@@ -253,7 +253,7 @@ namespace ALMEVIO.Operate
 			string swhere = Operator_BasicDatabase.GetSQLWhereSentence ("PatientAutoNumber", listPatientAutoNumber, " OR ");
 			try
 			{
-				m_patientAutoNumberList.Clear ();
+				m_patientAutoNumberList = new List<int> ();
 				// The caller's list becomes the PatientAutoNumberList itself, so later changes to
 				// either list show in both.
 				m_patientAutoNumberList = listPatientAutoNumber;
@@ -303,28 +303,27 @@ namespace ALMEVIO.Operate
 			// holds. The row is chosen by the struct's PatientAutoNumber.
 			sqlString = @"UPDATE PatientInfo"
 				+ @" SET "
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientID", patientStruct.PatientID, false)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientAutoNumber", patientStruct.PatientAutoNumber)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientName", patientStruct.PatientName, false)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientBirthDate", patientStruct.PatientBirthDate)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientSex", patientStruct.PatientSex, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientOtherIDs", patientStruct.PatientOtherIDs, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientOtherNames", patientStruct.PatientOtherNames, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientPathName", patientStruct.PatientPathName, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientStatus", patientStruct.PatientStatus, false)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientCreateDate", patientStruct.PatientCreateDate)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientEthnicGroup", patientStruct.PatientEthnicGroup, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientComments", patientStruct.PatientComments, false)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientLastModifiedDate", DateTime.Now)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve1", patientStruct.PatientReserve1, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve2", patientStruct.PatientReserve2, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve3", patientStruct.PatientReserve3, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve4", patientStruct.PatientReserve4, false)
-				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve5", patientStruct.PatientReserve5, false)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientReserveInt1", patientStruct.PatientReserveInt1)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientReserveInt2", patientStruct.PatientReserveInt2)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientReserveInt3", patientStruct.PatientReserveInt3)
-				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientExamed", patientStruct.PatientExamed)
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientID", patientStruct.PatientID, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientName", patientStruct.PatientName, false) + ","
+				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientBirthDate", patientStruct.PatientBirthDate) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientSex", patientStruct.PatientSex, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientOtherIDs", patientStruct.PatientOtherIDs, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientOtherNames", patientStruct.PatientOtherNames, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientPathName", patientStruct.PatientPathName, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientStatus", patientStruct.PatientStatus, false) + ","
+				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientCreateDate", patientStruct.PatientCreateDate) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientEthnicGroup", patientStruct.PatientEthnicGroup, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientComments", patientStruct.PatientComments, false) + ","
+				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientLastModifiedDate", DateTime.Now) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve1", patientStruct.PatientReserve1, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve2", patientStruct.PatientReserve2, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve3", patientStruct.PatientReserve3, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve4", patientStruct.PatientReserve4, false) + ","
+				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientReserve5", patientStruct.PatientReserve5, false) + ","
+				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientReserveInt1", patientStruct.PatientReserveInt1) + ","
+				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientReserveInt2", patientStruct.PatientReserveInt2) + ","
+				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientReserveInt3", patientStruct.PatientReserveInt3) + ","
+				+ Operator_BasicDatabase.GetSQLWhereSentence ("PatientExamed", patientStruct.PatientExamed) + ","
 				+ Operator_BasicDatabase.GetStringSQLWhereSentence ("PatientBodyPart", patientStruct.PatientBodyPart, false)
 				+ " WHERE " + Operator_BasicDatabase.GetSQLWhereSentence ("PatientAutoNumber", patientStruct.PatientAutoNumber);
 			try

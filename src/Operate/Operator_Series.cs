@@ -65,9 +65,13 @@ namespace ALMEVIO.Operate
 			try
 			{
 				result = Operator_DatabaseConnect.DBSpecialExcute(sqlString);
+				if (!result)
+				{
+					return result;
+				}
 
 				// Listeners on LocalExamedPatientsSet get an Add notice that carries the new
-				// series. The notice is sent after the insert whatever its result was.
+				// series, once the insert has succeeded.
 				ArrayList arrayListTemp = new ArrayList ();
                 arrayListTemp.Add (addSeriesStruct);
 				ArrayList arrayListParams = new ArrayList ();

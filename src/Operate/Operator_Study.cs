@@ -160,7 +160,7 @@ namespace ALMEVIO.Operate
                 + ",'" + EscapeSqlText(addStudyStruct.StudyAccessionNumber) + "','" + EscapeSqlText(addStudyStruct.StudyDescription) + "','" + EscapeSqlText(addStudyStruct.StudyAdmitDiagnoseDescription) + "'"
                 + ",'" + EscapeSqlText(addStudyStruct.StudyPatientSize) + "','" + EscapeSqlText(addStudyStruct.StudyPatientWeight) + "'"
                 + ",'" + EscapeSqlText(addStudyStruct.StudyOccupation) + "','" + EscapeSqlText(addStudyStruct.StudyPatientTelephoneNumber) + "','" + EscapeSqlText(addStudyStruct.StudyAdditionalPatientHistory) + "'"
-                + ",'" + EscapeSqlText(addStudyStruct.StudyPatientAddress) + "'," + addStudyStruct.StudyDAP + "," + addStudyStruct.StudyExamTime
+                + ",'" + EscapeSqlText(addStudyStruct.StudyPatientAddress) + "'," + addStudyStruct.StudyDAP.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + addStudyStruct.StudyExamTime.ToString(System.Globalization.CultureInfo.InvariantCulture)
                 + ",'" + EscapeSqlText(addStudyStruct.StudyReserve1) + "','" + EscapeSqlText(addStudyStruct.StudyReserve2) + "','" + EscapeSqlText(addStudyStruct.StudyReserve3) + "'"
                 + ",'" + EscapeSqlText(addStudyStruct.StudyReserve4) + "','" + EscapeSqlText(addStudyStruct.StudyReserve5) + "','" + EscapeSqlText(addStudyStruct.StudyReserve6) + "'"
                 + ",'" + EscapeSqlText(addStudyStruct.StudyReserve7) + "','" + EscapeSqlText(addStudyStruct.StudyReserve8) + "'"
@@ -206,6 +206,10 @@ namespace ALMEVIO.Operate
             try
             {
                 bSuccess = Operator_DatabaseConnect.DBSpecialExcute(strSQL);
+                if (!bSuccess)
+                {
+                    return false;
+                }
 
                 Operator_DatabaseConnect.ResultDataTable.Reset();
                 // 取得TABLE--StudyInfo记录序号
@@ -297,7 +301,7 @@ namespace ALMEVIO.Operate
                 + Operator_BasicDatabase.GetStringSQLWhereSentence("StudyPatientTelephoneNumber", modifyStudyStruct.StudyPatientTelephoneNumber, false) + ","
                 + Operator_BasicDatabase.GetStringSQLWhereSentence("StudyAdditionalPatientHistory", modifyStudyStruct.StudyAdditionalPatientHistory, false) + ","
                 + Operator_BasicDatabase.GetStringSQLWhereSentence("StudyPatientAddress", modifyStudyStruct.StudyPatientAddress, false) + ","
-                + Operator_BasicDatabase.GetSQLWhereSentence("StudyDAP", (long)modifyStudyStruct.StudyDAP) + ","
+                + Operator_BasicDatabase.GetSQLWhereSentence("StudyDAP", modifyStudyStruct.StudyDAP) + ","
                 + Operator_BasicDatabase.GetStringSQLWhereSentence("StudyReserve1", modifyStudyStruct.StudyReserve1, false) + ","
                 + Operator_BasicDatabase.GetStringSQLWhereSentence("StudyReserve2", modifyStudyStruct.StudyReserve2, false) + ","
                 + Operator_BasicDatabase.GetStringSQLWhereSentence("StudyReserve3", modifyStudyStruct.StudyReserve3, false) + ","
