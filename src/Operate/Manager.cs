@@ -250,7 +250,7 @@ namespace ALMEVIO.Operate
             bool bFindStudyError = false;
             List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
             Manager.GetInstance().localExamedStudySet.FindStudy(LoadingPatientStudyData.szStudyInstanceUID, lstStudySet, ref studyIndex, ref bFindStudyError);
-            if (!bFindStudyError || studyIndex == -1)
+            if (-1 == studyIndex)
             {
                 return false;
             }

@@ -253,7 +253,6 @@ namespace ALMEVIO.Operate
 			string swhere = Operator_BasicDatabase.GetSQLWhereSentence ("PatientAutoNumber", listPatientAutoNumber, " OR ");
 			try
 			{
-				m_patientAutoNumberList = new List<int> ();
 				// The caller's list becomes the PatientAutoNumberList itself, so later changes to
 				// either list show in both.
 				m_patientAutoNumberList = listPatientAutoNumber;
