@@ -10,7 +10,7 @@ using Xunit;
 namespace ALMEVIO.Tests
 {
     /// <summary>
-    /// J17: an old database (study rows without patient data, patients in PatientInfo, the
+    /// An old database (study rows without patient data, patients in PatientInfo, the
     /// PatientInfoStudyInfo relationship, no StudyBackupInfo, an empty Version) is upgraded.
     /// </summary>
     public class ConverterTests
@@ -36,7 +36,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J17_AnOldDatabaseIsUpgradedAndLoads()
+        public void AnOldDatabaseIsUpgradedAndLoads()
         {
             Manager manager = TestDatabase.Reset();
             string currentConnectString = Operator_DatabaseConnect.ConnectString;

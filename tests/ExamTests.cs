@@ -13,7 +13,7 @@ using Xunit;
 namespace ALMEVIO.Tests
 {
     /// <summary>
-    /// J9–J12, J15: series, images, flags, quitting an exam, image files to send again.
+    /// Series, images, flags, quitting an exam, image files to send again.
     /// </summary>
     public class ExamTests
     {
@@ -53,7 +53,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J9_SeriesAreAddedAndDeleted()
+        public void SeriesAreAddedAndDeleted()
         {
             TestDatabase.Reset();
             Set_Study study = TestDatabase.AddExamedStudy("P-1", "Ann Lee");
@@ -73,7 +73,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J10_ImagesAreAddedAndDeletedWithTheStudysImageCount()
+        public void ImagesAreAddedAndDeletedWithTheStudysImageCount()
         {
             Manager manager = TestDatabase.Reset();
             CultureInfo culture = CultureInfo.CurrentCulture;
@@ -124,7 +124,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J11_PrintedReportedAndBurntFlagsAreSet()
+        public void PrintedReportedAndBurntFlagsAreSet()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study study = TestDatabase.AddExamedStudy("P-1", "Ann Lee");
@@ -141,7 +141,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J12_QuitWithoutImagesSendsTheStudyBackToTheWaitingList()
+        public void QuitWithoutImagesSendsTheStudyBackToTheWaitingList()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study study = ExamWithImages("P-1", 0);
@@ -168,7 +168,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J12_QuitWithImagesWritesTheBoneAgeXml()
+        public void QuitWithImagesWritesTheBoneAgeXml()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study study = ExamWithImages("P-42", 2);
@@ -195,7 +195,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J15_ImageFilesOfEverySeriesAreFoundUnderTheFolder()
+        public void ImageFilesOfEverySeriesAreFoundUnderTheFolder()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study study = ExamWithImages("P-1", 2);

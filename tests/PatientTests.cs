@@ -9,7 +9,7 @@ using Xunit;
 namespace ALMEVIO.Tests
 {
     /// <summary>
-    /// J16: the patient lists on PatientInfo, a patient's studies, the patient backup.
+    /// The patient lists on PatientInfo, a patient's studies, the patient backup.
     /// </summary>
     public class PatientTests
     {
@@ -58,7 +58,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J16_PatientListsLoadExamedAndWaitingPatientsWithTheirStudies()
+        public void PatientListsLoadExamedAndWaitingPatientsWithTheirStudies()
         {
             TestDatabase.Reset();
             Set_Patient ann = AddExamedPatient("P-1", "Ann Lee");
@@ -87,7 +87,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J16_PatientsAreAddedModifiedFoundAndDeletedWithTheirBackup()
+        public void PatientsAreAddedModifiedFoundAndDeletedWithTheirBackup()
         {
             TestDatabase.Reset();
             Set_ExamedPatients examed = Set_ExamedPatients.GetInstance();
@@ -136,7 +136,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J16_APatientsStudiesAreAddedModifiedAndDeleted()
+        public void APatientsStudiesAreAddedModifiedAndDeleted()
         {
             TestDatabase.Reset();
             Set_Patient ann = AddExamedPatient("P-1", "Ann Lee");
@@ -178,7 +178,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J16_ExamedPatientsAreSearched()
+        public void ExamedPatientsAreSearched()
         {
             TestDatabase.Reset();
             AddExamedPatient("P-1", "Ann Lee");
@@ -194,7 +194,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J16_AWaitingPatientBecomesAnExamedPatient()
+        public void AWaitingPatientBecomesAnExamedPatient()
         {
             Manager manager = TestDatabase.Reset();
             AddWaitingPatient("W-1", "Cy Wu");

@@ -9,12 +9,12 @@ using Xunit;
 namespace ALMEVIO.Tests
 {
     /// <summary>
-    /// J1–J4: open the data layer and load the examed, waiting and remote study lists.
+    /// Open the data layer and load the examed, waiting and remote study lists.
     /// </summary>
     public class StartTests
     {
         [Fact]
-        public void J1_GetInstanceOpensTheDatabaseMadeFromTheSchema()
+        public void GetInstanceOpensTheDatabaseMadeFromTheSchema()
         {
             Manager manager = TestDatabase.Reset();
 
@@ -25,7 +25,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J2_ExamedListLoadsStudiesWithTheirSeriesAndImages()
+        public void ExamedListLoadsStudiesWithTheirSeriesAndImages()
         {
             TestDatabase.Reset();
             Set_Study first = TestDatabase.AddExamedStudy("P-100", "Ann Lee");
@@ -62,7 +62,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J3_WaitingListLoadsUninspectedStudiesNewestFirst()
+        public void WaitingListLoadsUninspectedStudiesNewestFirst()
         {
             TestDatabase.Reset();
             int nErrorCode = -1;
@@ -89,7 +89,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J4_RemoteStudiesAreAddedFoundListedAndDeleted()
+        public void RemoteStudiesAreAddedFoundListedAndDeleted()
         {
             Manager manager = TestDatabase.Reset();
             foreach (string id in new[] { "R-1", "R-2" })

@@ -9,7 +9,7 @@ using Xunit;
 namespace ALMEVIO.Tests
 {
     /// <summary>
-    /// J5–J8, J13, J14, J18: register, edit, delete, start an exam, counts, search, notices.
+    /// Register, edit, delete, start an exam, counts, search, notices.
     /// </summary>
     public class StudyLifecycleTests
     {
@@ -30,7 +30,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J5_RegisteredStudiesGoToTheTableTheBackupAndTheList()
+        public void RegisteredStudiesGoToTheTableTheBackupAndTheList()
         {
             Manager manager = TestDatabase.Reset();
             using (NoticeRecorder recorder = new NoticeRecorder())
@@ -55,7 +55,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J5_SetStudyAddsFurtherStudiesOfAnExamedPatient()
+        public void SetStudyAddsFurtherStudiesOfAnExamedPatient()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study examed = TestDatabase.AddExamedStudy("P-1", "Ann Lee");
@@ -87,7 +87,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J6_EditsReachTheRowsTheListsAndTheMemo()
+        public void EditsReachTheRowsTheListsAndTheMemo()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study waitingA = AddWaitingStudy("W-1", "Ann Lee");
@@ -142,7 +142,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J7_DeletedStudiesLeaveTheTablesAndListsAndAreFlaggedInTheBackup()
+        public void DeletedStudiesLeaveTheTablesAndListsAndAreFlaggedInTheBackup()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study waitingA = AddWaitingStudy("W-1", "Ann Lee");
@@ -184,7 +184,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J8_StartingAnExamMovesTheStudyToTheExamedListWithTheNextStudyID()
+        public void StartingAnExamMovesTheStudyToTheExamedListWithTheNextStudyID()
         {
             Manager manager = TestDatabase.Reset();
             AddWaitingStudy("P-1", "Ann Lee");
@@ -213,7 +213,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J13_CountsComeFromTheTables()
+        public void CountsComeFromTheTables()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study first = TestDatabase.AddExamedStudy("P-1", "Ann Lee");
@@ -233,7 +233,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J14_SearchStringsSelectTheExamedStudies()
+        public void SearchStringsSelectTheExamedStudies()
         {
             Manager manager = TestDatabase.Reset();
             Set_Study ann = TestDatabase.AddExamedStudy("P-1", "Ann O'Lee");
@@ -261,7 +261,7 @@ namespace ALMEVIO.Tests
         }
 
         [Fact]
-        public void J18_TheChangersRelayEveryKindOfNotice()
+        public void TheChangersRelayEveryKindOfNotice()
         {
             TestDatabase.Reset();
             using (NoticeRecorder recorder = new NoticeRecorder())
