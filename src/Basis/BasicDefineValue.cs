@@ -1,5 +1,3 @@
-global using NotifyChangeStatus = ALMEVIO.Basis.NotifyStatus;
-global using ChangeStatus = ALMEVIO.Basis.NotifyStatus;
 using Foundation.Logger;
 
 namespace ALMEVIO.Basis
@@ -27,25 +25,12 @@ namespace ALMEVIO.Basis
 
     /// <summary>
     /// 通知中 AffectedStructList 的条目的变化：1 添加，2 修改，3 删除
-    /// （NotifyChangeStatus、ChangeStatus 为其别名）
     /// </summary>
     public enum NotifyStatus
     {
         Insert = 1,
-        InsertItem = Insert,
-        IsInserted = Insert,
-        Add = Insert,
-        eAdd = Insert,
-        Load = Insert,
         Update = 2,
-        ChangeItem = Update,
-        IsModified = Update,
-        eModify = Update,
         Delete = 3,
-        DeleteItem = Delete,
-        IsDeleted = Delete,
-        eDelete = Delete,
-        DeleteImage = Delete,
     }
 
     /// <summary>

@@ -118,7 +118,7 @@ namespace ALMEVIO.LogicOpt
             {
                 ArrayList structChangeList = new ArrayList();
                 NotifyInfo notifyInfo = new NotifyInfo();
-                notifyInfo.ChangeStatus = (int)NotifyStatus.IsInserted;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                 notifyInfo.AffectedStructList = studyStructList;
                 structChangeList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(ALMEVIO.Basis.NotifyDestination.LocalExamedPatientsSet, ALMEVIO.Basis.NotifyObject.Study, structChangeList, -1);
@@ -311,7 +311,7 @@ namespace ALMEVIO.LogicOpt
                 studyList.Insert(0, addStudyStruct);
                 ArrayList structChangeList = new ArrayList();
                 NotifyInfo notifyInfo = new NotifyInfo();
-                notifyInfo.ChangeStatus = (int)NotifyStatus.IsInserted;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                 notifyInfo.AffectedStructList = studyList;
                 structChangeList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(ALMEVIO.Basis.NotifyDestination.LocalExamedPatientsSet, ALMEVIO.Basis.NotifyObject.Study, structChangeList, -1);
@@ -417,7 +417,7 @@ namespace ALMEVIO.LogicOpt
                 studyList.Insert(0, addStudyStruct);
                 ArrayList structChangeList = new ArrayList();
                 NotifyInfo notifyInfo = new NotifyInfo();
-                notifyInfo.ChangeStatus = (int)NotifyStatus.IsInserted;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                 notifyInfo.AffectedStructList = studyList;
                 structChangeList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(ALMEVIO.Basis.NotifyDestination.LocalExamedPatientsSet, ALMEVIO.Basis.NotifyObject.Study, structChangeList, -1);
@@ -516,7 +516,7 @@ namespace ALMEVIO.LogicOpt
                         for (int i = 0; i < lstStudy.Count; i++)
                         {
                             studyList.Add(lstStudy[i]);
-                            notifyInfo.ChangeStatus = (int)NotifyStatus.IsModified;
+                            notifyInfo.ChangeStatus = (int)NotifyStatus.Update;
                             notifyInfo.AffectedStructList = studyList;
                             structChangeList.Add(notifyInfo);
                             Operator_BasicDatabase.Notify(ALMEVIO.Basis.NotifyDestination.LocalExamedPatientsSet,
@@ -588,7 +588,7 @@ namespace ALMEVIO.LogicOpt
                     studyList.Add(newStudyStruct);
                     ArrayList structChangeList = new ArrayList();
                     NotifyInfo notifyInfo = new NotifyInfo();
-                    notifyInfo.ChangeStatus = (int)NotifyStatus.IsModified;
+                    notifyInfo.ChangeStatus = (int)NotifyStatus.Update;
                     notifyInfo.AffectedStructList = studyList;
                     structChangeList.Add(notifyInfo);
                     if (bIsDBExited)
@@ -649,7 +649,7 @@ namespace ALMEVIO.LogicOpt
                 Operator_DatabaseConnect.ResultDataTable.Reset();
                 ArrayList structChangeList = new ArrayList();
                 NotifyInfo notifyInfo = new NotifyInfo();
-                notifyInfo.ChangeStatus = (int)NotifyStatus.IsInserted;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                 notifyInfo.AffectedStructList = studyList;
                 structChangeList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(ALMEVIO.Basis.NotifyDestination.LocalExamedPatientsSet,
@@ -804,7 +804,7 @@ namespace ALMEVIO.LogicOpt
                 NotifyInfo notifyInfo = new NotifyInfo();
                 if (IListStudy.Count != 0)
                 {
-                    notifyInfo.ChangeStatus = (int)NotifyStatus.IsDeleted;
+                    notifyInfo.ChangeStatus = (int)NotifyStatus.Delete;
                     notifyInfo.AffectedStructList = IListStudy;
                     structChangeList.Add(notifyInfo);
                     Operator_BasicDatabase.Notify(ALMEVIO.Basis.NotifyDestination.LocalExamedPatientsSet,
@@ -823,7 +823,7 @@ namespace ALMEVIO.LogicOpt
                     }
                     if (IListStudy.Count != 0)
                     {
-                        notifyInfo.ChangeStatus = (int)NotifyStatus.IsInserted;
+                        notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                         notifyInfo.AffectedStructList = IListStudy;
                         structChangeList.Add(notifyInfo);
                         Operator_BasicDatabase.Notify(ALMEVIO.Basis.NotifyDestination.Search, ALMEVIO.Basis.NotifyObject.Study,
@@ -850,7 +850,7 @@ namespace ALMEVIO.LogicOpt
                             IListStudy.Add(studySetStructList[i]);      //缓存结构体列表
                         }
 
-                        notifyInfo.ChangeStatus = (int)NotifyStatus.IsInserted;
+                        notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                         notifyInfo.AffectedStructList = IListStudy;
                         structChangeList.Add(notifyInfo);
 

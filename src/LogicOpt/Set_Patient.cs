@@ -92,7 +92,7 @@ namespace ALMEVIO.LogicOpt
                 ArrayList listNotifyInfo = new ArrayList();
                 NotifyInfo notifyInfo = new NotifyInfo();
                 notifyInfo.Birthday = m_patientStruct.PatientBirthDate;
-                notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eAdd;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                 notifyInfo.AffectedStructList = studyStructList;
                 listNotifyInfo.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, listNotifyInfo, -1);
@@ -267,14 +267,14 @@ namespace ALMEVIO.LogicOpt
                 ChangePatientList(Set_ExamedPatients.GetInstance().PatientSetList, patientSetIndexInExaminedPatientSetList, dtLastModifyDate);
 
                 //Notify
-                notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eAdd;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                 notifyInfo.AffectedStructList = studyStructList;
                 affectedStudyStructList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, affectedStudyStructList, -1);
 
                 notifyInfo.AffectedStructList.Clear();
                 affectedStudyStructList.Clear();
-                notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eModify;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Update;
                 notifyInfo.AffectedStructList = examedPatientStructList;
                 affectedStudyStructList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, affectedStudyStructList, -1);
@@ -468,14 +468,14 @@ namespace ALMEVIO.LogicOpt
                 ChangePatientList(Set_ExamedPatients.GetInstance().PatientSetList, patientSetIndex, dtLastModifyDate);
 
                 //Notify
-                notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eModify;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Update;
                 notifyInfo.AffectedStructList = studyStructList;
                 affectedStudyStructList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, affectedStudyStructList, -1);
 
                 notifyInfo.AffectedStructList.Clear();
                 affectedStudyStructList.Clear();
-                notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eModify;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Update;
                 notifyInfo.AffectedStructList = examedPatientStructList;
                 affectedStudyStructList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, affectedStudyStructList, -1);
@@ -680,14 +680,14 @@ namespace ALMEVIO.LogicOpt
                 if(examedPatientStructList.Count != 0)
                 {
                     notifyInfo.AffectedStructList = affectedStudyStructList;
-                    notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eDelete;
+                    notifyInfo.ChangeStatus = (int)NotifyStatus.Delete;
                     relatedPatientStructList.Add(notifyInfo);
                     Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Study, relatedPatientStructList, -1);
 
                     notifyInfo.AffectedStructList.Clear();
                     relatedPatientStructList.Clear();
                     notifyInfo.AffectedStructList = examedPatientStructList;
-                    notifyInfo.ChangeStatus = (int)NotifyChangeStatus.eDelete;
+                    notifyInfo.ChangeStatus = (int)NotifyStatus.Delete;
                     relatedPatientStructList.Add(notifyInfo);
                     Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, relatedPatientStructList, -1);
                     notifyInfo.AffectedStructList.Clear();

@@ -116,7 +116,7 @@ namespace ALMEVIO.LogicOpt
             ArrayList operateList = new ArrayList();
             NotifyInfo info = new NotifyInfo();
             info.AffectedStructList = affectedimageStructList;     
-            info.ChangeStatus = (int)ChangeStatus.Load;
+            info.ChangeStatus = (int)NotifyStatus.Insert;
             operateList.Add(info);
 
             Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet,
@@ -421,7 +421,7 @@ namespace ALMEVIO.LogicOpt
                 if (affectedimageStructList.Count != 0)
                 {
                     Set_Study.ChangeStudyList(Set_ExamedStudy.GetInstance().StudySetList, studySetIndex, lastModifyDateTime);
-                    notifyInfo.ChangeStatus = (int)ChangeStatus.DeleteImage;
+                    notifyInfo.ChangeStatus = (int)NotifyStatus.Delete;
                     notifyInfo.AffectedStructList = affectedimageStructList;                  
                     notifyObjectList.Add(notifyInfo);
 

@@ -138,7 +138,7 @@ namespace ALMEVIO.LogicOpt
             ArrayList notifyInfoList = new ArrayList();
             NotifyInfo notifyInfo = new NotifyInfo();
             notifyInfo.AffectedStructList = seriesStructList;
-            notifyInfo.ChangeStatus = 1;
+            notifyInfo.ChangeStatus = NotifyInfo.ADD;
             notifyInfoList.Add(notifyInfo);
             Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet,
                 NotifyObject.Series, notifyInfoList, -1);
@@ -257,7 +257,7 @@ namespace ALMEVIO.LogicOpt
                     ArrayList notifyInfoList = new ArrayList();
                     NotifyInfo notifyInfo = new NotifyInfo();
                     notifyInfo.AffectedStructList = deletedSeriesStructList;
-                    notifyInfo.ChangeStatus = 3;
+                    notifyInfo.ChangeStatus = NotifyInfo.DELETE;
                     notifyInfoList.Add(notifyInfo);
                     Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet,
                        NotifyObject.Series, notifyInfoList, -1);
@@ -319,7 +319,7 @@ namespace ALMEVIO.LogicOpt
                 // Moves every study with this UID to the front. If the UID is not in the list yet,
                 // the list order stays the same.
                 ChangeStudyList(Set_ExamedStudy.GetInstance().StudySetList, studySet.StudyStruct.StudyInstanceUID);
-                notifyInfo.ChangeStatus = 1;
+                notifyInfo.ChangeStatus = NotifyInfo.ADD;
                 notifyInfo.AffectedStructList = affectedStudyStructList;
                 notifyInfoList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet,
@@ -457,7 +457,7 @@ namespace ALMEVIO.LogicOpt
             studySet = new Set_Study();
             studySet.StudyStruct = addStudyStruct;
 
-            notifyInfo.ChangeStatus = 1;
+            notifyInfo.ChangeStatus = NotifyInfo.ADD;
             notifyInfo.AffectedStructList = affectedStudyStructList;
             notifyInfoList.Add(notifyInfo);
 
@@ -527,7 +527,7 @@ namespace ALMEVIO.LogicOpt
                 // Moves the entry found for the patient to the front; the new study itself is not
                 // inserted into the list here.
                 ChangeStudyList(Set_ExamedStudy.GetInstance().StudySetList, studySetIndex);
-                notifyInfo.ChangeStatus = 1;
+                notifyInfo.ChangeStatus = NotifyInfo.ADD;
                 notifyInfo.AffectedStructList = affectedStudyStructList;
                 notifyInfoList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet,
@@ -647,7 +647,7 @@ namespace ALMEVIO.LogicOpt
                 Set_ExamedStudy.GetInstance().StudySetList[studySetIndex].StudyStruct = newStudyStruct;
 
                 ChangeStudyList(Set_ExamedStudy.GetInstance().StudySetList, studySetIndex);
-                notifyInfo.ChangeStatus = 2;
+                notifyInfo.ChangeStatus = NotifyInfo.MODIFY;
                 notifyInfo.AffectedStructList = affectedStudyStructList;
                 notifyInfoList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet,

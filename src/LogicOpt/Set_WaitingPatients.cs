@@ -66,7 +66,7 @@ namespace ALMEVIO.LogicOpt
             #region  重置待检患者集合
             ArrayList groupNotifyInfoList = new ArrayList();
             NotifyInfo patientNotifyInfo = new NotifyInfo();
-            patientNotifyInfo.ChangeStatus = (int)NotifyStatus.InsertItem;
+            patientNotifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
             patientNotifyInfo.AffectedStructList = patientStructList;
             groupNotifyInfoList.Add(patientNotifyInfo);
             Operator_BasicDatabase.Notify(NotifyDestination.LocalWaitingPatientsSet, NotifyObject.Patient, groupNotifyInfoList, -1);
@@ -202,7 +202,7 @@ namespace ALMEVIO.LogicOpt
                 affectedInfoList.Insert(0, addPatientStruct);
                 ArrayList notifyInfoList = new ArrayList();
                 NotifyInfo notifyInfo = new NotifyInfo();
-                notifyInfo.ChangeStatus = (int)NotifyStatus.InsertItem;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                 notifyInfo.AffectedStructList = affectedInfoList;
                 notifyInfoList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalWaitingPatientsSet, NotifyObject.Patient, notifyInfoList, -1);
@@ -258,7 +258,7 @@ namespace ALMEVIO.LogicOpt
                 NotifyInfo notifyInfo = new NotifyInfo();
                 if (affectedInfoList.Count != 0)
                 {
-                    notifyInfo.ChangeStatus = (int)NotifyStatus.DeleteItem;
+                    notifyInfo.ChangeStatus = (int)NotifyStatus.Delete;
                     notifyInfo.AffectedStructList = affectedInfoList;
                     notifyInfoList.Add(notifyInfo);
                     Operator_BasicDatabase.Notify(NotifyDestination.LocalWaitingPatientsSet, NotifyObject.Patient, notifyInfoList, -1);
@@ -278,7 +278,7 @@ namespace ALMEVIO.LogicOpt
                     }
                     if (affectedInfoList.Count != 0)
                     {
-                        notifyInfo.ChangeStatus = (int)NotifyStatus.InsertItem;
+                        notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                         notifyInfo.AffectedStructList = affectedInfoList;
                         notifyInfoList.Add(notifyInfo);
                         Operator_BasicDatabase.Notify(NotifyDestination.Search, NotifyObject.Patient, notifyInfoList, -1);
@@ -304,7 +304,7 @@ namespace ALMEVIO.LogicOpt
                             GetInstance().PatientSetList.Add(patientSet);
                             affectedInfoList.Add(tempPatientStructList[i]);
                         }
-                        notifyInfo.ChangeStatus = (int)NotifyStatus.InsertItem;
+                        notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                         notifyInfo.AffectedStructList = affectedInfoList;
                         notifyInfoList.Add(notifyInfo);
                         Operator_BasicDatabase.Notify(NotifyDestination.Search, NotifyObject.Patient, notifyInfoList, -1);
@@ -343,7 +343,7 @@ namespace ALMEVIO.LogicOpt
 
             if (affectedInfoList.Count != 0)
             {
-                notifyInfo.ChangeStatus = (int)NotifyStatus.DeleteItem;
+                notifyInfo.ChangeStatus = (int)NotifyStatus.Delete;
                 notifyInfo.AffectedStructList = affectedInfoList;
                 notifyInfoList.Add(notifyInfo);
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalWaitingPatientsSet, NotifyObject.Patient, notifyInfoList, -1);
@@ -471,7 +471,7 @@ namespace ALMEVIO.LogicOpt
                     affectedInfoList.Add(newPatientStruct);
                     ArrayList notifyInfoList = new ArrayList();
                     NotifyInfo notifyInfo = new NotifyInfo();
-                    notifyInfo.ChangeStatus = (int)NotifyStatus.ChangeItem;
+                    notifyInfo.ChangeStatus = (int)NotifyStatus.Update;
                     notifyInfo.AffectedStructList = affectedInfoList;
                     notifyInfoList.Add(notifyInfo);
                     if (bRet == true)
@@ -489,7 +489,7 @@ namespace ALMEVIO.LogicOpt
                                 examedAffectedInfoList.Add(newPatientStruct);
                                 ArrayList examedNotifyInfoList = new ArrayList();
                                 NotifyInfo examedNotifyInfo = new NotifyInfo();
-                                examedNotifyInfo.ChangeStatus = (int)NotifyStatus.InsertItem;
+                                examedNotifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
                                 examedNotifyInfo.AffectedStructList = examedAffectedInfoList;
                                 examedNotifyInfoList.Add(examedNotifyInfo);
                                 Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Patient, examedNotifyInfoList, -1);

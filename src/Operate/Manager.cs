@@ -385,10 +385,10 @@ namespace ALMEVIO.Operate
       
             if (AffectedStudyList.Count != 0)
             {
-                info.ChangeStatus = 3;
+                info.ChangeStatus = NotifyInfo.DELETE;
                 info.AffectedStructList = AffectedStudyList;
                 alInfo.Add(info);
-                // ChangeStatus 3 sent to the waiting list tells its listeners that this study is
+                // ChangeStatus DELETE sent to the waiting list tells its listeners that this study is
                 // gone from it.
                 Operator_BasicDatabase.Notify(NotifyDestination.LocalWaitingPatientsSet, NotifyObject.Study, alInfo, 1);
                 // The list is cleared only after Notify returns, so any listener that keeps the
@@ -431,7 +431,7 @@ namespace ALMEVIO.Operate
          
             if (AffectedStudyList.Count != 0)
             {
-                info.ChangeStatus = 3;
+                info.ChangeStatus = NotifyInfo.DELETE;
                 info.AffectedStructList = AffectedStudyList;
                 alInfo.Add(info);
                 // The last Notify argument here is -1, while the study version of this step passes
@@ -553,7 +553,7 @@ namespace ALMEVIO.Operate
                     NotifyInfo info = new NotifyInfo();
 
                     //1:已检查中删除；
-                    info.ChangeStatus = 3;
+                    info.ChangeStatus = NotifyInfo.DELETE;
                     AffectedStudyList.Add(newStudyOfLoading);
                     info.AffectedStructList = AffectedStudyList;
                     alInfo.Add(info);
@@ -565,7 +565,7 @@ namespace ALMEVIO.Operate
 
                     //2:待检中添加；
 
-                    info.ChangeStatus = 1;
+                    info.ChangeStatus = NotifyInfo.ADD;
                     AffectedStudyList.Add(deletedStudyOfLoading);
                     info.AffectedStructList = AffectedStudyList;
                     alInfo.Add(info);

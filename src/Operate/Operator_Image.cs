@@ -62,7 +62,7 @@ namespace ALMEVIO.Operate
             NotifyInfo _Notify = new NotifyInfo();
 
             _Notify.AffectedStructList.Add(addImageStruct);
-            _Notify.ChangeStatus = 1;
+            _Notify.ChangeStatus = NotifyInfo.ADD;
             _AffectedGeomertryList.Add(_Notify);
             Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Image, _AffectedGeomertryList, -1);
             return flag;

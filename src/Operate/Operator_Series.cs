@@ -77,7 +77,7 @@ namespace ALMEVIO.Operate
 				ArrayList arrayListParams = new ArrayList ();
 				NotifyInfo notifyInfo = new NotifyInfo ();
 				notifyInfo.AffectedStructList = arrayListTemp;
-				notifyInfo.ChangeStatus = (int)NotifyChangeStatus.Add;
+				notifyInfo.ChangeStatus = (int)NotifyStatus.Insert;
 				arrayListParams.Add (notifyInfo);
 				Operator_BasicDatabase.Notify (NotifyDestination.LocalExamedPatientsSet, NotifyObject.Series, arrayListParams, -1);
 				return result;
