@@ -731,8 +731,7 @@ namespace ALMEVIO.LogicOpt
                 }
             }
 
-            List<ModifyFieldValueStruct> listFieldWithModifiedValue = new List<ModifyFieldValueStruct>();
-            listFieldWithModifiedValue = oldPatientStruct.Compare(newPatientStruct);
+            List<ModifyFieldValueStruct> listFieldWithModifiedValue = oldPatientStruct.Compare(newPatientStruct);
             if (listFieldWithModifiedValue.Count != 0)
             {
                 ModifyFieldValueStruct modifyFieldValueStruct = new ModifyFieldValueStruct();

@@ -452,8 +452,7 @@ namespace ALMEVIO.LogicOpt
 
             lstStudy = Operator_Study.FindAllStudy(oldStudyStruct.PatientID);
 
-            List<ModifyFieldValueStruct> list = new List<ModifyFieldValueStruct>();
-            list = oldStudyStruct.Compare(newStudyStruct);
+            List<ModifyFieldValueStruct> list = oldStudyStruct.Compare(newStudyStruct);
             if (list.Count != 0)
             {
                 ModifyFieldValueStruct LastModefiedFieldValue = new ModifyFieldValueStruct();
@@ -554,8 +553,7 @@ namespace ALMEVIO.LogicOpt
             }
             oldStudyStruct = Set_ExamedStudy.GetInstance().StudySetList[studySetIndex].StudyStruct;
 
-            List<ModifyFieldValueStruct> list = new List<ModifyFieldValueStruct>();
-            list = oldStudyStruct.Compare(newStudyStruct);
+            List<ModifyFieldValueStruct> list = oldStudyStruct.Compare(newStudyStruct);
             if (list.Count != 0)
             {
                 ModifyFieldValueStruct LastModefiedFieldValue = new ModifyFieldValueStruct();
@@ -833,10 +831,10 @@ namespace ALMEVIO.LogicOpt
                         IListStudy.Clear();
                     }
                 }
-                else if (Set_ExamedStudy.GetInstance().StudySetList.Count < (int)m_maxPatientCountConfig)
+                else if (Set_ExamedStudy.GetInstance().StudySetList.Count < m_maxPatientCountConfig)
                 {
                     List<Struct_Study> studySetStructList = null;
-                    int nOffset = (int)m_maxPatientCountConfig - Set_ExamedStudy.GetInstance().StudySetList.Count;   //求查询偏移量
+                    int nOffset = m_maxPatientCountConfig - Set_ExamedStudy.GetInstance().StudySetList.Count;   //求查询偏移量
                     studySetStructList = m_studyOpt.SearchStudyBeforeModifyDateTime(nOffset,
                         Set_ExamedStudy.GetInstance().StudySetList[Set_ExamedStudy.GetInstance().StudySetList.Count - 1].StudyStruct.PatientLastModifyDate);
                     if (studySetStructList.Count != 0)

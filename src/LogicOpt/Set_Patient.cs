@@ -417,8 +417,7 @@ namespace ALMEVIO.LogicOpt
                 examedPatientStructList.Add(Set_ExamedPatients.GetInstance().PatientSetList[patientSetIndex].PatientStruct);
             }
 
-            List<ModifyFieldValueStruct> listComparedResult = new List<ModifyFieldValueStruct>();
-            listComparedResult = originalStudyStruct.Compare(newStudyStruct);
+            List<ModifyFieldValueStruct> listComparedResult = originalStudyStruct.Compare(newStudyStruct);
             if(listComparedResult.Count == 0)
             {
                 errorMessage = "Study info has no change.";

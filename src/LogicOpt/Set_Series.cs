@@ -77,8 +77,7 @@ namespace ALMEVIO.LogicOpt
             }
             for (int i = 0; i < dataTable.Rows.Count; i++)
             {
-                Struct_Image imageStruct = new Struct_Image();
-                imageStruct = (Struct_Image)Operator_BasicDatabase.GetStruct("ImageInfo",
+                Struct_Image imageStruct = (Struct_Image)Operator_BasicDatabase.GetStruct("ImageInfo",
                     dataTable.Rows[i]);
                 // Each image takes its patient ID from this series, overriding any value read from
                 // the row.
@@ -103,8 +102,7 @@ namespace ALMEVIO.LogicOpt
             }
             for (int i = 0; i < dataTable.Rows.Count; i++)
             {
-                Struct_Image imageStruct = new Struct_Image();
-                imageStruct = (Struct_Image)Operator_BasicDatabase.GetStruct("ImageInfo",
+                Struct_Image imageStruct = (Struct_Image)Operator_BasicDatabase.GetStruct("ImageInfo",
                     dataTable.Rows[i]);
                 imageStruct.ImagePatientID = SeriesStruct.SeriesPatientID;
                 imageStructList.Add(imageStruct);

@@ -430,8 +430,7 @@ namespace ALMEVIO.LogicOpt
             #endregion
 
             #region  有变化时修改患者信息
-            List<ModifyFieldValueStruct> changedFieldValueList = new List<ModifyFieldValueStruct>();
-            changedFieldValueList = oldPatientStruct.Compare(newPatientStruct);
+            List<ModifyFieldValueStruct> changedFieldValueList = oldPatientStruct.Compare(newPatientStruct);
             if (changedFieldValueList.Count != 0)
             {
                 //最终修改时间

@@ -235,8 +235,7 @@ namespace ALMEVIO.LogicOpt
             // Collects every study that shares the old PatientID, because the edit is applied to
             // all of that patient's studies.
             studysStruct = Operator_Study.FindAllStudy(oldStudyStruct.PatientID);
-            List<ModifyFieldValueStruct> fieldValues = new List<ModifyFieldValueStruct>();
-            fieldValues = oldStudyStruct.Compare(newStudyStruct);
+            List<ModifyFieldValueStruct> fieldValues = oldStudyStruct.Compare(newStudyStruct);
 
             if (fieldValues.Count != 0)
             {
@@ -356,8 +355,7 @@ namespace ALMEVIO.LogicOpt
                 // always uses what is in the list.
                 oldStudyStruct = Set_WaitingStudy.GetInstance().StudySetList[nStudySetIndex].StudyStruct;
             }
-            List<ModifyFieldValueStruct> fieldValues = new List<ModifyFieldValueStruct>();
-            fieldValues = oldStudyStruct.Compare(newStudyStruct);
+            List<ModifyFieldValueStruct> fieldValues = oldStudyStruct.Compare(newStudyStruct);
 
             if (fieldValues.Count != 0)
             {

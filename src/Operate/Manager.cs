@@ -196,8 +196,7 @@ namespace ALMEVIO.Operate
             {
                 List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
 
-                Struct_Study newStudyStruct = new Struct_Study();
-                newStudyStruct = Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct.Clone();
+                Struct_Study newStudyStruct = Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct.Clone();
                 string szErrorMessage = string.Empty;
                 // Only true is written; passing false changes nothing and still returns true, so a
                 // printed flag is never cleared here.
@@ -281,8 +280,7 @@ namespace ALMEVIO.Operate
             if (-1 != studyIndex)
             {
                 List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
-                Struct_Study newStudyStruct = new Struct_Study();
-                newStudyStruct = Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct.Clone();
+                Struct_Study newStudyStruct = Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct.Clone();
                 string szErrorMessage = string.Empty;
                 if (bBackUp)
                 {
@@ -317,8 +315,7 @@ namespace ALMEVIO.Operate
             if (-1 != studyIndex)
             {
                 List<Set_Study> lstStudySet = Manager.GetInstance().localExamedStudySet.StudySetList;
-                Struct_Study newStudyStruct = new Struct_Study();
-                newStudyStruct = Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct.Clone();
+                Struct_Study newStudyStruct = Manager.GetInstance().localExamedStudySet.StudySetList[studyIndex].StudyStruct.Clone();
                 string szErrorMessage = string.Empty;
                 if (bReported)
                 {

@@ -498,46 +498,30 @@ namespace ALMEVIO.Operate
 			switch (table)
 			{
 				case "PTBackupInfo":
-					Struct_BackupPatient backupPatient = new Struct_BackupPatient();
-					backupPatient = GetPatientBackupStruct(dataRow);
-					obj = backupPatient;
+					obj = GetPatientBackupStruct(dataRow);
 					break;
 				case "PatientInfo":
-					Struct_Patient patient = new Struct_Patient();
-					patient = GetPatientStruct(dataRow);
-					obj = patient;
+					obj = GetPatientStruct(dataRow);
 					break;
 				case "StudyInfo":
-					Struct_Study study = new Struct_Study();
-					study = GetStudyStruct(dataRow);
-					obj = study;
+					obj = GetStudyStruct(dataRow);
 					break;
 				case "SeriesInfo":
-					Struct_Series series = new Struct_Series();
-					series = GetSeriesStruct(dataRow);
-					obj = series;
+					obj = GetSeriesStruct(dataRow);
 					break;
 				case "ImageInfo":
-					Struct_Image image = new Struct_Image();
-					image = GetImageStruct(dataRow);
-					obj = image;
+					obj = GetImageStruct(dataRow);
 					break;
 				// ExamedStudyInfo and WaitingStudyInfo also produce Struct_Study, but with their
 				// own column layouts. Passing a StudyInfo row to them maps the wrong columns.
 				case "ExamedStudyInfo":
-					Struct_Study studyinfo = new Struct_Study();
-					studyinfo = GetExamedStudyStruct(dataRow);
-					obj = studyinfo;
+					obj = GetExamedStudyStruct(dataRow);
 					break;
 				case "WaitingStudyInfo":
-					Struct_Study waitingStudy = new Struct_Study();
-					waitingStudy = GetWaitingStudyStruct(dataRow);
-					obj = waitingStudy;
+					obj = GetWaitingStudyStruct(dataRow);
 					break;
 				case "WorkListInfo":
-					Struct_RemoteStudy remoteStudy = new Struct_RemoteStudy();
-					remoteStudy = GetRemoteStudyStruct(dataRow);
-					obj = remoteStudy;
+					obj = GetRemoteStudyStruct(dataRow);
 					break;
 				default:
 					break;

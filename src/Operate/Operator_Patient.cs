@@ -192,8 +192,7 @@ namespace ALMEVIO.Operate
 				Operator_DatabaseConnect.DBDataTableExcute(sqlStr);
 				if(Operator_DatabaseConnect.ResultDataTable.Rows.Count != 0)
 				{
-					Struct_Patient patientStruct = new Struct_Patient();
-					patientStruct = (Struct_Patient) Operator_BasicDatabase.GetStruct("PatientInfo",Operator_DatabaseConnect.ResultDataTable.Rows[0]);
+					Struct_Patient patientStruct = (Struct_Patient) Operator_BasicDatabase.GetStruct("PatientInfo",Operator_DatabaseConnect.ResultDataTable.Rows[0]);
 					Operator_DatabaseConnect.ResultDataTable.Reset();
 					return patientStruct;
 				}
@@ -226,8 +225,7 @@ namespace ALMEVIO.Operate
 				Operator_DatabaseConnect.DBDataTableExcute(sqlStr);
 				if (Operator_DatabaseConnect.ResultDataTable.Rows.Count != 0)
 				{
-					Struct_Patient patientStruct = new Struct_Patient();
-					patientStruct = (Struct_Patient) Operator_BasicDatabase.GetStruct("PatientInfo",Operator_DatabaseConnect.ResultDataTable.Rows[0]);
+					Struct_Patient patientStruct = (Struct_Patient) Operator_BasicDatabase.GetStruct("PatientInfo",Operator_DatabaseConnect.ResultDataTable.Rows[0]);
 					szPatientPathName = patientStruct.PatientPathName;
 					Operator_DatabaseConnect.ResultDataTable.Reset();
 					return true;

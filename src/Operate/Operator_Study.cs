@@ -621,9 +621,7 @@ namespace ALMEVIO.Operate
                 Operator_DatabaseConnect.DBDataTableExcute(strSQL);
                 if (Operator_DatabaseConnect.ResultDataTable.Rows.Count != 0)
                 {
-                    Struct_Study studyStruct = new Struct_Study();
-
-                    studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
+                    Struct_Study studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
                     Operator_DatabaseConnect.ResultDataTable.Reset();
                     return studyStruct;
                 }
@@ -654,9 +652,7 @@ namespace ALMEVIO.Operate
                 Operator_DatabaseConnect.DBDataTableExcute(strSQL);
                 for (int i = 0; i < Operator_DatabaseConnect.ResultDataTable.Rows.Count; i++)
                 {
-                    Struct_Study studyStruct = new Struct_Study();
-
-                    studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[i]));
+                    Struct_Study studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[i]));
                     studyStructlist.Add(studyStruct);
                 }
                 return studyStructlist;
@@ -680,9 +676,7 @@ namespace ALMEVIO.Operate
                 Operator_DatabaseConnect.DBDataTableExcute(strSQL);
                 if (Operator_DatabaseConnect.ResultDataTable.Rows.Count != 0)
                 {
-                    Struct_Study studyStruct = new Struct_Study();
-
-                    studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
+                    Struct_Study studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
                     Operator_DatabaseConnect.ResultDataTable.Reset();
                     return studyStruct;
                 }
@@ -763,8 +757,7 @@ namespace ALMEVIO.Operate
                 Operator_DatabaseConnect.DBDataTableExcute(strSQL);
                 if (Operator_DatabaseConnect.ResultDataTable.Rows.Count != 0)
                 {
-                    Struct_Study studyStruct = new Struct_Study();
-                    studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
+                    Struct_Study studyStruct = (Struct_Study)(Operator_BasicDatabase.GetStruct("ExamedStudyInfo", Operator_DatabaseConnect.ResultDataTable.Rows[0]));
                     szStudyPathName = studyStruct.StudyPathName;
                     Operator_DatabaseConnect.ResultDataTable.Reset();
                     return true;
