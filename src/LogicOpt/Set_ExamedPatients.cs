@@ -165,10 +165,10 @@ namespace ALMEVIO.LogicOpt
                     break;
                 case 2:
                     {
-                        DateTime dt00 = System.DateTime.Now;
-                        DateTime today = new DateTime(dt00.Year, dt00.Month, dt00.Day, 0, 0, 0);
+                        DateTime nowTime = System.DateTime.Now;
+                        DateTime today = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 0, 0, 0);
                         szSentence = "PatientCreateDate";
-                        szSearchCondition = Operator_BasicDatabase.GetSQLWhereSentence(szSentence, dt00, today);
+                        szSearchCondition = Operator_BasicDatabase.GetSQLWhereSentence(szSentence, nowTime, today);
                     }
                     break;
                 case 3:
@@ -210,11 +210,11 @@ namespace ALMEVIO.LogicOpt
                     break;
                 case 7:
                     {
-                        DateTime dt00 = System.DateTime.Now;
-                        DateTime today = new DateTime(dt00.Year, dt00.Month, dt00.Day, 0, 0, 0);
+                        DateTime nowTime = System.DateTime.Now;
+                        DateTime today = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 0, 0, 0);
                         szSentence = "PatientCreateDate";
                         string szDateSentence = string.Empty;
-                        szDateSentence = Operator_BasicDatabase.GetSQLWhereSentence(szSentence, dt00, today);
+                        szDateSentence = Operator_BasicDatabase.GetSQLWhereSentence(szSentence, nowTime, today);
 
                         string szValue = "False";
                         szSentence = "PatientReserve1";
@@ -225,11 +225,11 @@ namespace ALMEVIO.LogicOpt
                     break;
                 case 8:
                     {
-                        DateTime dt00 = System.DateTime.Now;
-                        DateTime today = new DateTime(dt00.Year, dt00.Month, dt00.Day, 0, 0, 0);
+                        DateTime nowTime = System.DateTime.Now;
+                        DateTime today = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, 0, 0, 0);
                         szSentence = "PatientCreateDate";
                         string szDateSentence = string.Empty;
-                        szDateSentence = Operator_BasicDatabase.GetSQLWhereSentence(szSentence, dt00, today);
+                        szDateSentence = Operator_BasicDatabase.GetSQLWhereSentence(szSentence, nowTime, today);
 
                         string szValue = "False";
                         szSentence = "PatientReserve2";

@@ -934,43 +934,43 @@ namespace ALMEVIO.LogicOpt
                     sinSQLWhereSentence = Operator_BasicDatabase.GetSQLWhereSentence(szFieldName, dtEnd, dtBegin);
                     break;
                 case 7://Today's Exam display 
-                    DateTime in1 = DateTime.Now;
-                    DateTime in2 = new DateTime(in1.Year, in1.Month, in1.Day, 0, 0, 0);
+                    DateTime printNow = DateTime.Now;
+                    DateTime printToday = new DateTime(printNow.Year, printNow.Month, printNow.Day, 0, 0, 0);
                     szFieldName = "StudyDateTime";
                     string strToday = string.Empty;
-                    strToday = Operator_BasicDatabase.GetSQLWhereSentence(szFieldName, in1, in2);
-                    string an1 = "False";
+                    strToday = Operator_BasicDatabase.GetSQLWhereSentence(szFieldName, printNow, printToday);
+                    string szNotPrinted = "False";
                     szFieldName = "StudyReserve1";
-                    string an1B = string.Empty;
-                    an1B = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, an1, false);
-                    sinSQLWhereSentence = an1B + " AND " + strToday;
+                    string szNotPrintedSentence = string.Empty;
+                    szNotPrintedSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szNotPrinted, false);
+                    sinSQLWhereSentence = szNotPrintedSentence + " AND " + strToday;
                     break;
                 case 8://Today's Exam hide 
-                    DateTime in3 = DateTime.Now;
-                    DateTime in4 = new DateTime(in3.Year, in3.Month, in3.Day, 0, 0, 0);
+                    DateTime reportNow = DateTime.Now;
+                    DateTime reportToday = new DateTime(reportNow.Year, reportNow.Month, reportNow.Day, 0, 0, 0);
                     szFieldName = "StudyDateTime";
-                    string strToday3 = string.Empty;
-                    strToday3 = Operator_BasicDatabase.GetSQLWhereSentence(szFieldName, in3, in4);
-                    string ah0 = "False";
+                    string strReportToday = string.Empty;
+                    strReportToday = Operator_BasicDatabase.GetSQLWhereSentence(szFieldName, reportNow, reportToday);
+                    string szNotReported = "False";
                     szFieldName = "StudyReserve2";
-                    string ah0A = string.Empty;
-                    ah0A = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, ah0, false);
-                    sinSQLWhereSentence = ah0A + " AND " + strToday3;
+                    string szNotReportedSentence = string.Empty;
+                    szNotReportedSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szNotReported, false);
+                    sinSQLWhereSentence = szNotReportedSentence + " AND " + strReportToday;
                     break;
                 case 9://男性
-                    string szRecordsNA = "M";
+                    string szMale = "M";
                     szFieldName = "PatientSex";
-                    sinSQLWhereSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szRecordsNA, false);
+                    sinSQLWhereSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szMale, false);
                     break;
                 case 10://女性
-                    string szRecordsIN = "F";
+                    string szFemale = "F";
                     szFieldName = "PatientSex";
-                    sinSQLWhereSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szRecordsIN, false);
+                    sinSQLWhereSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szFemale, false);
                     break;
                 case 11://其他/未知
-                    string szRecordsON = "O";
+                    string szOther = "O";
                     szFieldName = "PatientSex";
-                    sinSQLWhereSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szRecordsON, false);
+                    sinSQLWhereSentence = Operator_BasicDatabase.GetStringSQLWhereSentence(szFieldName, szOther, false);
                     break;
             }
             return sinSQLWhereSentence;

@@ -58,13 +58,13 @@ namespace ALMEVIO.Operate
                 return flag;
             }
             //通知
-            ArrayList _AffectedGeomertryList = new ArrayList();
+            ArrayList affectedImageList = new ArrayList();
             NotifyInfo _Notify = new NotifyInfo();
 
             _Notify.AffectedStructList.Add(addImageStruct);
             _Notify.ChangeStatus = NotifyInfo.ADD;
-            _AffectedGeomertryList.Add(_Notify);
-            Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Image, _AffectedGeomertryList, -1);
+            affectedImageList.Add(_Notify);
+            Operator_BasicDatabase.Notify(NotifyDestination.LocalExamedPatientsSet, NotifyObject.Image, affectedImageList, -1);
             return flag;
 
         }
