@@ -109,7 +109,7 @@ namespace ALMEVIO.LogicOpt
                 affectedimageStructList.Add(imageStruct);
             }
 
-            // One NotifyInfo holds every loaded image with status Load, and it is sent once even
+            // One NotifyInfo holds every loaded image with status Insert, and it is sent once even
             // when the table has no rows.
             ArrayList operateList = new ArrayList();
             NotifyInfo info = new NotifyInfo();
